@@ -263,6 +263,12 @@ public class DataManager : MonoBehaviour
 
         PlayerData playerdata = DataManager.Instance.GetPlayerData();
 
+        // 첫 실행: 저장된 데이터가 없으면 PlayerData의 기본값을 그대로 둔다.
+        if (!PlayerPrefs.HasKey("playerLv"))
+        {
+            return;
+        }
+
         playerdata.languageState = PlayerPrefs.GetInt("languageState");
         playerdata.selectLanguage = PlayerPrefs.GetInt("selectLanguage");
         playerdata.stageLevel = PlayerPrefs.GetInt("stageLv");
@@ -384,8 +390,8 @@ public class DataManager : MonoBehaviour
         
 
         // The loop reads only as many parts as the array holds, so the trailing empty part from
-        // Save is ignored. If the key is missing, Split returns one empty part and indexing at 1
-        // or above throws. A part that fails to parse sets its slot to 0.
+        // Save is ignored. The keys exist here, since a first start returned above. A part that
+        // fails to parse sets its slot to 0.
         string[] swords = PlayerPrefs.GetString("Swords").Split('-'); 
         for (int i = 0; i < playerdata.mountSwords.Length; ++i)
         {
@@ -513,8 +519,7 @@ public class DataManager : MonoBehaviour
         playerdata.skill01Number = 0;
         // -1 sets the second skill slot apart from the first, which starts at 0.
         playerdata.skill02Number = -1;
-        // Only swords and shields 01 to 05 are reset here. Higher-numbered swords and shields,
-        // hats and armor keep the values already held in PlayerData.
+        // Every sword, shield, hat and armor is reset, so a new game starts with nothing bought.
         playerdata.buySword01 = 0;
         playerdata.buySword02 = 0;
         playerdata.buySword03 = 0;
@@ -525,6 +530,26 @@ public class DataManager : MonoBehaviour
         playerdata.buyShield03 = 0;
         playerdata.buyShield04 = 0;
         playerdata.buyShield05 = 0;
+        playerdata.buySword06 = 0;
+        playerdata.buySword07 = 0;
+        playerdata.buySword08 = 0;
+        playerdata.buySword09 = 0;
+        playerdata.buySword10 = 0;
+        playerdata.buyShield06 = 0;
+        playerdata.buyShield07 = 0;
+        playerdata.buyShield08 = 0;
+        playerdata.buyShield09 = 0;
+        playerdata.buyShield10 = 0;
+        playerdata.buyHat01 = 0;
+        playerdata.buyHat02 = 0;
+        playerdata.buyHat03 = 0;
+        playerdata.buyHat04 = 0;
+        playerdata.buyHat05 = 0;
+        playerdata.buyArmor01 = 0;
+        playerdata.buyArmor02 = 0;
+        playerdata.buyArmor03 = 0;
+        playerdata.buyArmor04 = 0;
+        playerdata.buyArmor05 = 0;
 
         // Every equipment slot is set to 0, and each array keeps its existing length.
         for (int i = 0; i < playerdata.mountSwords.Length; ++i) { playerdata.mountSwords[i] = 0; }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stores;
 using UnityEngine.AI;
 using UnityEngine.UI;
 

@@ -1,0 +1,6 @@
+//포인트 구매 항목 (PlayerData.buyAds)
+public enum _PointBuyType
+{
+	none = 0,
+	antiAds = 1
+}

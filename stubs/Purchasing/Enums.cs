@@ -1,0 +1,36 @@
+// Stand-in for Unity IAP (namespace UnityEngine.Purchasing), billing: its enumerations.
+
+namespace UnityEngine.Purchasing
+{
+    public enum ProductType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+
+    public enum PurchaseProcessingResult
+    {
+        Complete,
+        Pending
+    }
+
+    public enum InitializationFailureReason
+    {
+        PurchasingUnavailable,
+        NoProductsAvailable,
+        AppNotKnown
+    }
+
+    public enum PurchaseFailureReason
+    {
+        PurchasingUnavailable,
+        ExistingPurchasePending,
+        ProductUnavailable,
+        SignatureInvalid,
+        UserCancelled,
+        PaymentDeclined,
+        DuplicateTransaction,
+        Unknown
+    }
+}
