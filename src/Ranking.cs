@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Posts the player's record, downloads a comma-separated list of name, gold and comment triples,
-/// fills 200 rows and sets the player's own class from their position in that list.
+/// fills one row per entry (at most 200) and sets the player's own class from their position in
+/// that list.
 /// </summary>
 public class Ranking : MonoBehaviour
 {
@@ -85,9 +86,8 @@ public class Ranking : MonoBehaviour
         yield return insir;
         WWW rankdata = new WWW(host + "Ranking.php");
         yield return rankdata;
-        // The warning shows only when both requests fail; if just one fails, neither the warning
-        // nor the rows appear.
-        if (insir.error != null && rankdata.error != null)
+        // The warning shows when either request fails; the rows are built only when both succeed.
+        if (insir.error != null || rankdata.error != null)
         {
             warningText.SetActive(true);
         }
@@ -115,9 +115,8 @@ public class Ranking : MonoBehaviour
     void InitItem()
     {
 
-        // Always builds exactly 200 rows, so ranker needs at least 600 entries; a shorter reply
-        // throws an index error partway through and leaves later rows unbuilt.
-        for(int a = 0; a < 200; a++)
+        // One row per name, gold and comment triple in ranker, at most 200 rows.
+        for(int a = 0; a < 200 && a < ranker.Length / 3; a++)
         {
             GameObject rankItem = Instantiate(item, new Vector3(0, 0, 0), Quaternion.identity);
             // Setting the parent keeps the world position, so the scale is reset to 1 afterwards
