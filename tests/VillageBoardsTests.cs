@@ -5,6 +5,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -296,11 +299,10 @@ public class VillageBoardsTests
         Assert.Equal("insert ok", new WWW("http://rankserver.example/insirir.php", form).text);
     }
 
-    // A second game server stand-in of this test's own, started on a players file, so the ranks on
-    // it are known.
-    static Process OwnServer(string playersFile)
+    // A second game server stand-in of this test's own, so the ranks on it are known.
+    static Process OwnServer()
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" 0 \"" + playersFile + "\"");
+        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" 0");
         info.RedirectStandardOutput = true;
         info.UseShellExecute = false;
         Process server = Process.Start(info);
@@ -310,6 +312,40 @@ public class VillageBoardsTests
         reader.IsBackground = true;
         reader.Start();
         return server;
+    }
+
+    // A server of this test's own: insirir.php fails (500), Ranking.php answers one player.
+    static TcpListener HalfServer()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Thread thread = new Thread(delegate ()
+        {
+            while (true)
+            {
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); }
+                catch (SocketException) { return; }
+                using (client)
+                {
+                    StreamReader reader = new StreamReader(client.GetStream());
+                    string first = reader.ReadLine();
+                    int length = 0;
+                    for (string line = reader.ReadLine(); line != ""; line = reader.ReadLine())
+                        if (line.StartsWith("Content-Length:")) length = int.Parse(line.Substring(15).Trim());
+                    reader.Read(new char[length], 0, length);
+                    bool list = first.Contains("Ranking.php");
+                    string reply = "HTTP/1.1 " + (list ? "200 OK" : "500 Internal Server Error") + "\r\nContent-Length: " + (list ? 5 : 0)
+                        + "\r\nConnection: close\r\n\r\n" + (list ? "A,1,x" : "");
+                    byte[] bytes = Encoding.ASCII.GetBytes(reply);
+                    client.GetStream().Write(bytes, 0, bytes.Length);
+                }
+            }
+        });
+        thread.IsBackground = true;
+        thread.Start();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        return listener;
     }
 
     // ---- hunting quest ----
@@ -578,10 +614,10 @@ public class VillageBoardsTests
 
             _buttons.ExitButtonEvent();
             Assert.False(_rank.warningText.activeSelf);
-            // The server is up, but it refuses a record whose comment is too large; the list comes back.
-            GameHost.ServerUp();
-            _data.playerMant = new string('x', 5 * 1024 * 1024);
+            // A server that refuses the record but sends the list.
+            TcpListener half = HalfServer();
             TalkAtTheBoard();
+            half.Stop();
             Assert.True(_rank.gameObject.activeSelf);
             Assert.True(_rank.warningText.activeSelf);
             Assert.Equal(0, RowCount);
@@ -596,14 +632,11 @@ public class VillageBoardsTests
     [Fact]
     public void RanksGetTheirBandAndBonusAndTheListStopsAt200Rows()
     {
-        string dir = GameHost.NewEngine();
+        GameHost.NewEngine();
+        Process server = OwnServer();
         // 205 other players, 10 gold apart.
-        string players = "[";
         for (int i = 1; i <= 205; i++)
-            players += (i > 1 ? "," : "") + "{\"name\":\"P" + i + "\",\"gold\":" + (1000000 - 10 * i) + ",\"comment\":\"c" + i + "\"}";
-        Directory.CreateDirectory(dir);
-        File.WriteAllText(Path.Combine(dir, "players.json"), players + "]");
-        Process server = OwnServer(Path.Combine(dir, "players.json"));
+            Record("P" + i, 1000000 - 10 * i, "c" + i);
         try
         {
             _data = GameHost.NewGame();
