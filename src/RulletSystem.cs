@@ -268,29 +268,28 @@ public class RulletSystem : MonoBehaviour
 	
 	private void ResultProcess()
 	{
-		// For gold, the displayed number differs from the amount granted: item 1 with 4 shows 20
-		// but adds 12 gold.
+		// For gold, the text shows the amount granted: item 1 with 4 shows and adds 12 gold.
 		if(itemCount == 1)
 		{
-			resultText.text = (5 * numberCount).ToString();
+			resultText.text = (numberCount * 3).ToString();
 			_pData.gold = _pData.gold + (numberCount * 3);
 		}
 		
 		if(itemCount == 2)
 		{
-			resultText.text = (10 * numberCount).ToString();
+			resultText.text = (numberCount * 5).ToString();
 			_pData.gold = _pData.gold + (numberCount * 5);
 		}
 		
 		if(itemCount == 3)
 		{
-			resultText.text = (15 * numberCount).ToString();
+			resultText.text = (numberCount * 7).ToString();
 			_pData.gold = _pData.gold + (numberCount * 7);
 		}
 		
 		if(itemCount == 4)
 		{
-			resultText.text = (20 * numberCount).ToString();
+			resultText.text = (numberCount * 10).ToString();
 			_pData.gold = _pData.gold + (numberCount * 10);
 		}
 		
