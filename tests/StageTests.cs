@@ -53,7 +53,10 @@ public class StageTests
         s.hero = GameHost.Child(root, "Hero");
         s.hero.tag = "Player";
         s.hero.AddComponent<CharacterController>();
-        s.hero.AddComponent<Animation>();
+        Animation anim = s.hero.AddComponent<Animation>();
+        // The combo clips' own wrap mode, as imported: each plays once (the hero sets ClampForever only
+        // as the component's default).
+        foreach (string clip in new string[] { "ComboA", "ComboB", "ComboC", "ComboD", "ComboU" }) anim[clip].wrapMode = WrapMode.Once;
         s.hero.AddComponent<AudioSource>();
         GameHost.Child(s.hero, "EnemyCanvas");
         BattlePlayerBase hero = s.hero.AddComponent<BattlePlayerBase>();
