@@ -1631,9 +1631,9 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 포인트
         if (itemSelectNumber == 1)
         {
-            // Code 1 changes gold by pointGold and grants a fixed 30 point, independent of any
+            // Code 1 takes pointGold from gold and grants a fixed 30 point, independent of any
             // field.
-            _pData.gold += pointGold;
+            _pData.gold -= pointGold;
             // The 30 is hard-coded, so changing pointGold does not change the amount granted.
             _pData.point += 30;
             _aSource.PlayOneShot(aClip[0]);
@@ -1642,8 +1642,8 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 부활주문서
         else if (itemSelectNumber == 2)
         {
-            // Also increments the respawn count by one per confirm.
-            _pData.point += respawnPoint;
+            // Takes respawnPoint and increments the respawn count by one per confirm.
+            _pData.point -= respawnPoint;
             _pData.respawn++;
             _aSource.PlayOneShot(aClip[0]);
         }
@@ -1651,8 +1651,8 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 HP 포션
         else if (itemSelectNumber == 3)
         {
-            // Uses hpBottlePoint as set in OnEnable for the current level.
-            _pData.point += hpBottlePoint;
+            // Takes hpBottlePoint as set in OnEnable for the current level.
+            _pData.point -= hpBottlePoint;
             _pData.hpBottle++;
             _aSource.PlayOneShot(aClip[0]);
         }
@@ -1660,8 +1660,8 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 MP 포션
         else if (itemSelectNumber == 4)
         {
-            // Uses mpBottlePoint as set in OnEnable for the current level.
-            _pData.point += mpBottlePoint;
+            // Takes mpBottlePoint as set in OnEnable for the current level.
+            _pData.point -= mpBottlePoint;
             _pData.mpBottle++;
             _aSource.PlayOneShot(aClip[0]);
         }
@@ -1669,7 +1669,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 스키아보나
         else if (itemSelectNumber == 5)
         {
-            _pData.point += sword01Point;
+            _pData.point -= sword01Point;
             // Marks sword 01 as owned, so its button switches to equip mode afterwards.
             _pData.buySword01 = 1;
 
@@ -1687,7 +1687,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 로롱 롱소드
         else if (itemSelectNumber == 6)
         {
-            _pData.point += sword02Point;
+            _pData.point -= sword02Point;
             _pData.buySword02 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1702,7 +1702,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 카타나
         else if (itemSelectNumber == 7)
         {
-            _pData.point += sword03Point;
+            _pData.point -= sword03Point;
             _pData.buySword03 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1717,7 +1717,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 건설브로드
         else if (itemSelectNumber == 8)
         {
-            _pData.point += sword04Point;
+            _pData.point -= sword04Point;
             _pData.buySword04 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1732,7 +1732,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 나무 메이스
         else if (itemSelectNumber == 9)
         {
-            _pData.point += sword05Point;
+            _pData.point -= sword05Point;
             _pData.buySword05 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1748,7 +1748,7 @@ public class ItemShopInfo : MonoBehaviour
         else if (itemSelectNumber == 10)
         {
             // From here on, each shield purchase clears and sets mountShields the same way.
-            _pData.point += shield01Point;
+            _pData.point -= shield01Point;
             _pData.buyShield01 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1763,7 +1763,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 테라스!
         else if (itemSelectNumber == 11)
         {
-            _pData.point += shield02Point;
+            _pData.point -= shield02Point;
             _pData.buyShield02 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1778,7 +1778,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 제로스
         else if (itemSelectNumber == 12)
         {
-            _pData.point += shield03Point;
+            _pData.point -= shield03Point;
             _pData.buyShield03 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1793,7 +1793,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 론조!
         else if (itemSelectNumber == 13)
         {
-            _pData.point += shield04Point;
+            _pData.point -= shield04Point;
             _pData.buyShield04 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1808,7 +1808,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 버프!
         else if (itemSelectNumber == 14)
         {
-            _pData.point += shield05Point;
+            _pData.point -= shield05Point;
             _pData.buyShield05 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1824,7 +1824,7 @@ public class ItemShopInfo : MonoBehaviour
         else if (itemSelectNumber == 15)
         {
             // Code 15 maps back to sword 06, which is mountSwords[5].
-            _pData.point += sword06Point;
+            _pData.point -= sword06Point;
             _pData.buySword06 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1839,7 +1839,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 아랑곳 시미타
         else if (itemSelectNumber == 16)
         {
-            _pData.point += sword07Point;
+            _pData.point -= sword07Point;
             _pData.buySword07 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1854,7 +1854,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 대지의 철 망치
         else if (itemSelectNumber == 17)
         {
-            _pData.point += sword08Point;
+            _pData.point -= sword08Point;
             _pData.buySword08 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1869,7 +1869,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 맑은 대지의 검
         else if (itemSelectNumber == 18)
         {
-            _pData.point += sword09Point;
+            _pData.point -= sword09Point;
             _pData.buySword09 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1884,7 +1884,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 무기 진정한 네크로마운서
         else if (itemSelectNumber == 19)
         {
-            _pData.point += sword10Point;
+            _pData.point -= sword10Point;
             _pData.buySword10 = 1;
 
             for (int i = 0; i < _pData.mountSwords.Length; i++)
@@ -1900,7 +1900,7 @@ public class ItemShopInfo : MonoBehaviour
         else if (itemSelectNumber == 20)
         {
             // Code 20 maps back to shield 06, which is mountShields[5].
-            _pData.point += shield06Point;
+            _pData.point -= shield06Point;
             _pData.buyShield06 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1915,7 +1915,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 용의 방패
         else if (itemSelectNumber == 21)
         {
-            _pData.point += shield07Point;
+            _pData.point -= shield07Point;
             _pData.buyShield07 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1930,7 +1930,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 대지의 가디언 방패
         else if (itemSelectNumber == 22)
         {
-            _pData.point += shield08Point;
+            _pData.point -= shield08Point;
             _pData.buyShield08 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1945,7 +1945,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 아랑곳 방패
         else if (itemSelectNumber == 23)
         {
-            _pData.point += shield09Point;
+            _pData.point -= shield09Point;
             _pData.buyShield09 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1961,7 +1961,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 방패 진정한 프로텍터
         else if (itemSelectNumber == 24)
         {
-            _pData.point += shield10Point;
+            _pData.point -= shield10Point;
             _pData.buyShield10 = 1;
 
             for (int i = 0; i < _pData.mountShields.Length; i++)
@@ -1978,7 +1978,7 @@ public class ItemShopInfo : MonoBehaviour
         else if (itemSelectNumber == 25)
         {
             // Code 25 maps to hat 01, which is mountHats[0].
-            _pData.point += hat01Point;
+            _pData.point -= hat01Point;
             _pData.buyHat01 = 1;
 
             for (int i = 0; i < _pData.mountHats.Length; i++)
@@ -1994,7 +1994,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 투구 착란의 투구
         else if (itemSelectNumber == 26)
         {
-            _pData.point += hat02Point;
+            _pData.point -= hat02Point;
             _pData.buyHat02 = 1;
 
             for (int i = 0; i < _pData.mountHats.Length; i++)
@@ -2010,7 +2010,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 투구 제로스의 투구
         else if (itemSelectNumber == 27)
         {
-            _pData.point += hat03Point;
+            _pData.point -= hat03Point;
             _pData.buyHat03 = 1;
 
             for (int i = 0; i < _pData.mountHats.Length; i++)
@@ -2026,7 +2026,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 투구 론조의 투구
         else if (itemSelectNumber == 28)
         {
-            _pData.point += hat04Point;
+            _pData.point -= hat04Point;
             _pData.buyHat04 = 1;
 
             for (int i = 0; i < _pData.mountHats.Length; i++)
@@ -2042,7 +2042,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 투구 삼각 투구
         else if (itemSelectNumber == 29)
         {
-            _pData.point += hat05Point;
+            _pData.point -= hat05Point;
             _pData.buyHat05 = 1;
 
             for (int i = 0; i < _pData.mountHats.Length; i++)
@@ -2059,7 +2059,7 @@ public class ItemShopInfo : MonoBehaviour
         else if (itemSelectNumber == 30)
         {
             // Code 30 maps to armour 01, which is mountArmors[0].
-            _pData.point += armor01Point;
+            _pData.point -= armor01Point;
             _pData.buyArmor01 = 1;
 
             for (int i = 0; i < _pData.mountArmors.Length; i++)
@@ -2075,7 +2075,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 갑옷 착란의 갑옷
         else if (itemSelectNumber == 31)
         {
-            _pData.point += armor02Point;
+            _pData.point -= armor02Point;
             _pData.buyArmor02 = 1;
 
             for (int i = 0; i < _pData.mountArmors.Length; i++)
@@ -2091,7 +2091,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 갑옷 제로스의 갑옷
         else if (itemSelectNumber == 32)
         {
-            _pData.point += armor03Point;
+            _pData.point -= armor03Point;
             _pData.buyArmor03 = 1;
 
             for (int i = 0; i < _pData.mountArmors.Length; i++)
@@ -2107,7 +2107,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 갑옷 론조의 갑옷
         else if (itemSelectNumber == 33)
         {
-            _pData.point += armor04Point;
+            _pData.point -= armor04Point;
             _pData.buyArmor04 = 1;
 
             for (int i = 0; i < _pData.mountArmors.Length; i++)
@@ -2123,7 +2123,7 @@ public class ItemShopInfo : MonoBehaviour
         // 구매 갑옷 베테랑의 갑옷
         else if (itemSelectNumber == 34)
         {
-            _pData.point += armor05Point;
+            _pData.point -= armor05Point;
             _pData.buyArmor05 = 1;
 
             for (int i = 0; i < _pData.mountArmors.Length; i++)
