@@ -160,9 +160,9 @@ public class BattlePlayerBase : MonoBehaviour
 
 	void PlayerDie()
 	{
-		// _isDie is cleared here, not set, so Control keeps running. The hero is held in place
-		// because the stick is hidden and MovePlayer is called with speed 0.
-		_isDie = false;
+		// _isDie is set here, so Control stops and the monsters and traps, which read it, stop
+		// attacking. The stick is hidden and MovePlayer is called with speed 0.
+		_isDie = true;
 		MovePlayer(0, 1080f);
 		_ani.Play("DieIdle", PlayMode.StopAll);
         dieWindow.SetActive(true);

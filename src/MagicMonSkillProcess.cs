@@ -160,9 +160,7 @@ public class MagicMonSkillProcess : MonoBehaviour
         //첫게임 체크
         if (_playerData.skill01Number <= 0 && _playerData.skill02Number <= 0)
         {
-            GameObject healMonClone = Instantiate(masicMon[0], this.targetPos01.position, this.transform.rotation) as GameObject;
-            healMonClone.GetComponent<FollowMon>().targetPos = targetPos01;
-            healMonClone.name = "HealingMon_Base";
+            // Only the slots are set here; the slot-one check below spawns the one healing pet.
             _playerData.skill01Number = 1;
             _playerData.skill02Number = 0;
         }

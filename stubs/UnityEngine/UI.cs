@@ -40,7 +40,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        float _fillAmount = 1f;
+        /// <summary>Clamped to 0..1, as in Unity.</summary>
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
     }
 
     public class InputField : Behaviour
