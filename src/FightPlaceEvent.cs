@@ -379,8 +379,8 @@ public class FightPlaceEvent : MonoBehaviour {
 
 	public void StartButton()
 	{
-		// Affordability is checked against the level limit, but exactly one of each currency is
-		// taken from the player.
+		// Affordability is checked against the level limit, and that stake is taken from the
+		// player.
 		if(pData.amethyst < bettingLimitAmethyst || pData.crystal < bettingLimitCrystal)
 		{
 			warningText.SetActive(true);
@@ -395,8 +395,8 @@ public class FightPlaceEvent : MonoBehaviour {
 
 			dumboomRoot = Instantiate(boomsRoot, transform.position, Quaternion.identity) as GameObject;
 
-			pData.amethyst = pData.amethyst - 1;
-			pData.crystal = pData.crystal - 1;
+			pData.amethyst = pData.amethyst - bettingLimitAmethyst;
+			pData.crystal = pData.crystal - bettingLimitCrystal;
 
 			isFight = false;
 			descriptionWindow.SetActive(false);		

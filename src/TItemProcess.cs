@@ -239,7 +239,7 @@ public class TItemProcess : MonoBehaviour
             case 0:
                 if (_pData.wood > 0)
                 {
-                    _pData.wood -= itemCount;
+                    _pData.wood = Mathf.Max(0, _pData.wood - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(35) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -249,7 +249,7 @@ public class TItemProcess : MonoBehaviour
             case 1:
                 if (_pData.leather > 0)
                 {
-                    _pData.leather -= itemCount;
+                    _pData.leather = Mathf.Max(0, _pData.leather - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(36) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -258,7 +258,7 @@ public class TItemProcess : MonoBehaviour
             case 2:
                 if (_pData.bone > 0)
                 {
-                    _pData.bone -= itemCount;
+                    _pData.bone = Mathf.Max(0, _pData.bone - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(37) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -267,7 +267,7 @@ public class TItemProcess : MonoBehaviour
             case 3:
                 if (_pData.till > 0)
                 {
-                    _pData.till -= itemCount;
+                    _pData.till = Mathf.Max(0, _pData.till - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(38) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -276,7 +276,7 @@ public class TItemProcess : MonoBehaviour
             case 4:
                 if (_pData.horn > 0)
                 {
-                    _pData.horn -= itemCount;
+                    _pData.horn = Mathf.Max(0, _pData.horn - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(39) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -285,7 +285,7 @@ public class TItemProcess : MonoBehaviour
             case 5:
                 if (_pData.coal > 0)
                 {
-                    _pData.coal -= itemCount;
+                    _pData.coal = Mathf.Max(0, _pData.coal - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(41) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -294,7 +294,7 @@ public class TItemProcess : MonoBehaviour
             case 6:
                 if (_pData.brass > 0)
                 {
-                    _pData.brass -= itemCount;
+                    _pData.brass = Mathf.Max(0, _pData.brass - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(42) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -303,7 +303,7 @@ public class TItemProcess : MonoBehaviour
             case 7:
                 if (_pData.still > 0)
                 {
-                    _pData.still -= itemCount;
+                    _pData.still = Mathf.Max(0, _pData.still - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(43) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -312,7 +312,7 @@ public class TItemProcess : MonoBehaviour
             case 8:
                 if (_pData.silver > 0)
                 {
-                    _pData.silver -= itemCount;
+                    _pData.silver = Mathf.Max(0, _pData.silver - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(44) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
@@ -321,7 +321,7 @@ public class TItemProcess : MonoBehaviour
             case 9:
                 if (_pData.misril > 0)
                 {
-                    _pData.misril -= itemCount;
+                    _pData.misril = Mathf.Max(0, _pData.misril - itemCount);
                 }
                 tbuttonEvent.StateInfoView(_pData.playerName + " >> " + DataManager.MultiLanguage(45) + " " + itemCount.ToString() + " " + DataManager.MultiLanguage(245));
                 tbuttonEvent.UiTextView();
