@@ -149,12 +149,11 @@ public class BossUFOAIProcess : MonoBehaviour {
         coolTime = maxTime;
         nvAgent.stoppingDistance = 0;
         randomNum = Random.Range(0, 3);
-        // escapemaxTime is still 0 at this point, so the first escape gets no time and ends at
-        // once; later escapes use the random 1 to 3 seconds set below.
+        // The escape length is drawn first, so the first escape also lasts 1 to 3 seconds.
+        escapemaxTime = Random.Range(1.0f, 3.0f);
         escapeTime = escapemaxTime;
         escapeNum = Random.Range(0, 4);
         randomNum = Random.Range(0, 3);
-        escapemaxTime = Random.Range(1.0f, 3.0f);
         EnemyHpProcess();
     }
 
@@ -820,19 +819,9 @@ public class BossUFOAIProcess : MonoBehaviour {
     }
 
     /// <summary>
-    /// AttackPosion02 uses slot 0 just like AttackPosion01, so poison numbers 02 to 05 map to slots
-    /// 0 to 3.
+    /// Each poison attack uses its own slot: AttackPosion01 to 05 map to slots 0 to 4.
     /// </summary>
     public void AttackPosion02()
-    {
-        GameObject tempPosion = Instantiate(posionFxPrefab, posionAttackPos[0].position, posionAttackPos[0].rotation);
-        if (!isSendDamage)
-        {
-            tempPosion.SendMessage("BaseDamageProcess", TotalDamage());
-        }
-    }
-
-    public void AttackPosion03()
     {
         GameObject tempPosion = Instantiate(posionFxPrefab, posionAttackPos[1].position, posionAttackPos[1].rotation);
         if (!isSendDamage)
@@ -841,7 +830,7 @@ public class BossUFOAIProcess : MonoBehaviour {
         }
     }
 
-    public void AttackPosion04()
+    public void AttackPosion03()
     {
         GameObject tempPosion = Instantiate(posionFxPrefab, posionAttackPos[2].position, posionAttackPos[2].rotation);
         if (!isSendDamage)
@@ -850,9 +839,18 @@ public class BossUFOAIProcess : MonoBehaviour {
         }
     }
 
-    public void AttackPosion05()
+    public void AttackPosion04()
     {
         GameObject tempPosion = Instantiate(posionFxPrefab, posionAttackPos[3].position, posionAttackPos[3].rotation);
+        if (!isSendDamage)
+        {
+            tempPosion.SendMessage("BaseDamageProcess", TotalDamage());
+        }
+    }
+
+    public void AttackPosion05()
+    {
+        GameObject tempPosion = Instantiate(posionFxPrefab, posionAttackPos[4].position, posionAttackPos[4].rotation);
         if (!isSendDamage)
         {
             tempPosion.SendMessage("BaseDamageProcess", TotalDamage());

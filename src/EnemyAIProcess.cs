@@ -164,12 +164,11 @@ public class EnemyAIProcess : MonoBehaviour
         nvAgent.stoppingDistance = 0f;
 
         coolTime = maxTime;
-        // escapemaxTime is still 0 at this point, so the first escape lasts a single frame; only
-        // after that is escapeTime reset to the random 1 to 3 seconds drawn just below.
+        // The escape length is drawn first, so the first escape also lasts 1 to 3 seconds.
+        escapemaxTime = UnityEngine.Random.Range(1f, 3f);
         escapeTime = escapemaxTime;
         escapeNum = UnityEngine.Random.Range(0, 4);
         randomNum = UnityEngine.Random.Range(0, 3);
-        escapemaxTime = UnityEngine.Random.Range(1f, 3f);
         EnemyHpProcess();
         // Starting at 1 means the Update check reports no attack in progress until SelectAction
         // rolls AttackOX to 0.
@@ -321,8 +320,8 @@ public class EnemyAIProcess : MonoBehaviour
     }
 
     /// <summary>
-    /// Bullet hits skip the isAttackProgress guard and always apply. They also clear the patrol,
-    /// rush, chase and first-attack states.
+    /// Bullet hits skip the isAttackProgress guard and always apply. They clear the patrol, rush
+    /// and chase states and set isFirstAttack, so a monster shot from afar chases within 80 units.
     /// </summary>
     public void EnemyBulletDamage(int damage)
     {
@@ -338,7 +337,7 @@ public class EnemyAIProcess : MonoBehaviour
         isPtrol = false;
         isRush = false;
         isChase = false;
-        isFirstAttack = false;
+        isFirstAttack = true;
         EnemyHudView(damage);
     }
 

@@ -40,7 +40,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        float m_FillAmount = 1f;
+        /// <summary>Clamped to 0..1, as Unity's Image does.</summary>
+        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     public class InputField : Behaviour

@@ -1,0 +1,481 @@
+// Monsters of the battle stages (issue 8): spawn points, melee and ranged monsters, their HUD, sight and
+// golem targeting. The stage helpers below are shared with BossTests and TrapTests.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.UI;
+using Xunit;
+
+public class MonsterTests
+{
+    internal static PlayerData Data;
+    internal static GameObject Root, Hero, Exit, Buttons, Stick;
+    internal static ScenesManager Scenes;
+    internal static GameObject FxPrefab;
+
+    /// A battle scene, still asleep: the hero (BattlePlayerBase) with its HUD, SceneManager, ItemManager, escape points.
+    internal static void Stage()
+    {
+        GameHost.NewEngine();
+        Data = GameHost.NewGame();
+        Data.MaxHp = 100000; // the hero outlives every test; enemies draw their damage from the level table
+        FxPrefab = EngineLoop.Prefab("Fx");
+        Root = GameHost.SceneRoot("Battle");
+        Hero = GameHost.Child(Root, "Player");
+        Hero.tag = "Player";
+        Hero.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
+        Hero.AddComponent<Animation>();
+        Hero.AddComponent<AudioSource>();
+        BattlePlayerBase pBase = Hero.AddComponent<BattlePlayerBase>();
+        pBase.cbtPrefab = Cbt();
+        pBase.aClips = Clips(6);
+        pBase.hitFxs = new GameObject[] { FxPrefab, FxPrefab, FxPrefab };
+        pBase.levelupFx = GameHost.Child(Hero, "LevelUp");
+        GameHost.Child(Hero, "EnemyCanvas");
+        Kid(Hero, "BulletTarget", 0f, 1f, 0f).tag = "BulletTarget";
+        pBase._attackPos = Kid(Hero, "AttackPos", 0f, 0f, 1f).transform;
+        Buttons = GameHost.Child(Root, "ControllInfo");
+        Stick = GameHost.Child(Root, "Stick");
+        Stick.tag = "GameController";
+        GameHost.Child(Root, "CoolImage").AddComponent<Image>();
+        GameHost.Child(Root, "DieWindow_Root");
+        GameObject info = GameHost.Child(Root, "PlayerInfo");
+        info.tag = "PlayerInfo";
+        BattlePlayerInfo pInfo = info.AddComponent<BattlePlayerInfo>();
+        Text[] t = GameHost.NewTexts(info, "T", 11);
+        pInfo.name = t[0]; pInfo.hp = t[1]; pInfo.mp = t[2]; pInfo.level = t[3]; pInfo.gold = t[4];
+        pInfo.respawn = t[5]; pInfo.crystal = t[6]; pInfo.amethyst = t[7];
+        pInfo.languageText = new Text[] { t[8], t[9], t[10] };
+        pInfo.hpBar = info.AddComponent<Image>(); pInfo.mpBar = info.AddComponent<Image>(); pInfo.expBar = info.AddComponent<Image>();
+        GameObject sm = GameHost.Child(Root, "SceneManager");
+        sm.tag = "SceneManager";
+        sm.AddComponent<AudioSource>();
+        Scenes = sm.AddComponent<ScenesManager>();
+        Exit = GameHost.Child(Root, "Exit");
+        Scenes.exitDoor = Exit;
+        GameObject im = GameHost.Child(Root, "ItemManager");
+        im.tag = "ItemManager";
+        ItemManager items = im.AddComponent<ItemManager>();
+        items.golds = new GameObject[] { Drop("Gold"), Drop("Gold"), Drop("Gold") };
+        items.fieldItems = new GameObject[] { Drop("Item"), Drop("Item"), Drop("Item") };
+        for (int i = 1; i <= 4; i++) Kid(Root, "EscapePos0" + i, i < 3 ? 40f : -40f, 0f, i % 2 == 0 ? 40f : -40f);
+    }
+
+    internal static void Wake() { Root.SetActive(true); GameHost.Frames(1); }
+
+    internal static GameObject Kid(GameObject parent, string name, float x, float y, float z)
+    {
+        GameObject go = GameHost.Child(parent, name);
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
+    }
+
+    /// A part of a prefab (kept out of the scene like its parent).
+    internal static GameObject Part(GameObject prefab, string name, float x, float y, float z)
+    {
+        GameObject go = EngineLoop.Prefab(name);
+        go.transform.SetParent(prefab.transform);
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
+    }
+
+    internal static AudioClip[] Clips(int n)
+    {
+        AudioClip[] clips = new AudioClip[n];
+        for (int i = 0; i < n; i++) clips[i] = new AudioClip("clip" + i);
+        return clips;
+    }
+
+    static GameObject Drop(string name)
+    {
+        GameObject p = EngineLoop.Prefab(name);
+        p.tag = "Drop";
+        return p;
+    }
+
+    /// The floating damage number prefab.
+    internal static GameObject Cbt()
+    {
+        GameObject p = EngineLoop.Prefab("Cbt");
+        p.AddComponent<RectTransform>();
+        p.AddComponent<Text>();
+        p.AddComponent<Animator>();
+        return p;
+    }
+
+    /// The latest damage number shown over go.
+    internal static Text Shown(GameObject go)
+    {
+        Transform canvas = go.transform.Find("EnemyCanvas");
+        return canvas.GetChild(canvas.childCount - 1).GetComponent<Text>();
+    }
+
+    internal static Image HpBar(Component c) { return c.transform.Find("EnemyCanvas/HealthBG/Health").GetComponent<Image>(); }
+
+    /// A monster body: controller, animation, sound, nav agent, AttackPos, EnemyCanvas with HP bar and level, patrol points.
+    internal static GameObject Body(string name)
+    {
+        GameObject p = EngineLoop.Prefab(name);
+        p.tag = "Monster";
+        p.AddComponent<CharacterController>();
+        p.AddComponent<Animation>();
+        p.AddComponent<AudioSource>();
+        p.AddComponent<NavMeshAgent>();
+        p.AddComponent<TargetingCheck>();
+        Part(p, "AttackPos", 0f, 0f, 1f);
+        GameObject canvas = Part(p, "EnemyCanvas", 0f, 2f, 0f);
+        Part(Part(canvas, "HealthBG", 0f, 0f, 0f), "Health", 0f, 0f, 0f).AddComponent<Image>();
+        Part(canvas, "Link_LevelText", 0f, 0f, 0f).AddComponent<Text>();
+        GameObject patrol = Part(p, "PatrolPos01", 3f, 0f, 2f);
+        Part(patrol, "PatrolPos02", -3f, 0f, 0f);
+        Part(patrol, "PatrolPos03", -6f, 0f, 0f);
+        return p;
+    }
+
+    internal static EnemyAIProcess Melee(string id)
+    {
+        EnemyAIProcess ai = Body("Monster").AddComponent<EnemyAIProcess>();
+        ai.monsterID = id;
+        ai.monsterNameNumber = 1;
+        ai.aClip = Clips(2);
+        ai.cbtPrefab = Cbt();
+        ai.hitFx = ai.dieFxPrefab = ai.downFxPrefab = FxPrefab;
+        ai.attackDist = 2f;
+        return ai;
+    }
+
+    internal static LongEnemyAIProcess Archer(string id)
+    {
+        GameObject p = Body("Archer");
+        LongEnemyAIProcess a = p.AddComponent<LongEnemyAIProcess>();
+        a.monsterID = id;
+        a.monsterNameNumber = 3;
+        a.aClip = Clips(2);
+        a.cbtPrefab = Cbt();
+        a.dieFxPrefab = a.downFxPrefab = a.shootSmokePrefab = FxPrefab;
+        a.attackPerDivi = 10; a.healthPerMulti = 10; a.attackDist = 8f; a.maxTime = 0.5f;
+        a.arrowPos = p.transform.Find("AttackPos");
+        a.arrowPrefab = Shot("Arrow", 10f);
+        return a;
+    }
+
+    /// A straight shot (UfoBulletProcess keeping the muzzle's heading) that hurts the hero it touches.
+    internal static GameObject Shot(string name, float speed)
+    {
+        GameObject p = EngineLoop.Prefab(name);
+        p.AddComponent<Rigidbody>();
+        p.AddComponent<SphereCollider>().isTrigger = true;
+        UfoBulletProcess shot = p.AddComponent<UfoBulletProcess>();
+        shot.isBaseShoot = true;
+        shot.bulletspeed = speed;
+        shot.BulletHitTypeFx = shot.groundFxPrefab = FxPrefab;
+        return p;
+    }
+
+    internal static T Put<T>(T prefab, float x, float z) where T : Component
+    {
+        return (T)Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.identity);
+    }
+
+    /// The hero steps up behind target (facing +z) and lands one combo hit (the clip's event), or an upper cut.
+    internal static void Strike(Component target, bool upper)
+    {
+        Hero.transform.position = target.transform.position - new Vector3(0f, 0f, 1.5f);
+        Hero.transform.rotation = Quaternion.identity;
+        Hero.SendMessage(upper ? "EnemySightProcessAttackUpper" : "EnemySightProcessAttack");
+        GameHost.Frames(1);
+    }
+
+    internal static float Dist(Component a) { return Vector3.Distance(a.transform.position, Hero.transform.position); }
+
+    internal static bool RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 0.02f) GameHost.Frames(1);
+        return done();
+    }
+
+    [Fact]
+    public void ASpawnedMonsterPatrolsChasesAttacksAndDiesForTheHero()
+    {
+        Stage();
+        Data.skill01Number = 2; // fire pet
+        Data.skill02Number = 5; // earth pet
+        GameObject point = Kid(Root, "SpawnPoint", 0f, 0f, 20f);
+        EnemySpawnPoint spawn = point.AddComponent<EnemySpawnPoint>();
+        spawn.mobPraps = new GameObject[] { Melee("wolf").gameObject }; // quest 1 hunts wolves
+        spawn.spawnPoint = new Transform[] { point.transform };
+        spawn.lowLevel = 2; spawn.highetLevel = 4; spawn.resultExp = 30; spawn.attackPer = 8;
+        spawn.healthPer = 10; spawn.goldRange = 2; spawn.itemRange = 1;
+        Wake();
+        GameHost.Seconds(1f);
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Monster"));
+
+        Hero.transform.position = new Vector3(0f, 0f, 11f);
+        GameHost.Frames(2);
+        EnemyAIProcess ai = GameObject.FindGameObjectWithTag("Monster").GetComponent<EnemyAIProcess>();
+        Assert.False(point.activeSelf);
+        Assert.InRange(ai.mLevel, 2, 4);
+        Assert.Equal(8, ai.attackPerDivi); Assert.Equal(30, ai.resultExp);
+        Assert.Equal(2, ai.resultGoldSelect); Assert.Equal(1, ai.resultItemSelect);
+        Assert.Equal(Data.attack * (10 + ai.mLevel), ai.maxHealth);
+        Assert.Equal("Lv" + ai.mLevel + "  " + DataManager.QuestMonsterMultiLanguage(1),
+            ai.transform.Find("EnemyCanvas/Link_LevelText").GetComponent<Text>().text);
+
+        // Out of its 6-unit sight it walks between its patrol points, which lie away from the hero.
+        Vector3 start = ai.transform.position;
+        GameHost.Seconds(3f);
+        Assert.True(ai.isPtrol);
+        Assert.NotEqual(start, ai.transform.position);
+        Assert.True(Dist(ai) > 6f);
+
+        // In sight it runs at the hero and attacks; the clip's hit event hurts the hero.
+        Hero.transform.position = new Vector3(0f, 0f, 17f);
+        Animation anim = ai.GetComponent<Animation>();
+        Assert.True(RunUntil(delegate { return anim.IsPlaying("Attack"); }, 15f));
+        Assert.True(Dist(ai) < ai.attackDist);
+        int hp = Data.currentHp;
+        ai.SendMessage("PlayerSightProcessAttack");
+        int share = Data.GetPlayerLevelData().maxHp / 8;
+        Assert.InRange(hp - Data.currentHp, share, share + share / 2);
+        Assert.Equal((hp - Data.currentHp).ToString(), Shown(Hero).text);
+        GameHost.Frames(1);
+
+        // The hero's combo hits show their number and the HP bar; upper cuts launch it and push it back.
+        Strike(ai, false);
+        Assert.Equal((ai.maxHealth - ai.health).ToString(), Shown(ai.gameObject).text);
+        Assert.Equal((float)ai.health / ai.maxHealth, HpBar(ai).fillAmount, 4);
+        for (int i = 0; i < 4; i++) Strike(ai, true);
+        Assert.Contains("Airhit", anim.played);
+        Vector3 launched = ai.transform.position;
+        GameHost.Frames(10);
+        Assert.True(Vector3.Dot(ai.transform.position - launched, ai.transform.forward) < -0.5f);
+        ai.SendMessage("UpperEnd");
+        Assert.False(ai.isUpper);
+
+        for (int i = 0; i < 40 && ai.health > 0; i++) Strike(ai, false);
+        GameHost.Frames(1);
+        Assert.True(ai.isDie);
+        Assert.Single(ai.GetComponent<AudioSource>().played, ai.aClip[1]);
+        ai.SendMessage("UpperEnd"); // the end of the fall
+        GameHost.Frames(1);
+        Assert.Null(GameObject.FindGameObjectWithTag("Monster"));
+        Assert.Equal(1, Scenes.monsterCount);
+        Assert.Single(GameObject.FindGameObjectsWithTag("Drop"));
+        Assert.Equal(30, Data.currentExp);
+        Assert.Equal(30, Data.fireMonCurrentExp);
+        Assert.Equal(30, Data.earthMonCurrentExp);
+        Assert.Equal(1, Data.questCount);
+        Assert.Empty(EngineLoop.exceptions);
+    }
+
+    [Fact]
+    public void AMeleeMonsterShotFromAfarChasesTheShooter()
+    {
+        Stage();
+        Wake();
+        EnemyAIProcess ai = Put(Melee("wolf"), 0f, 30f);
+        GameHost.Seconds(2f);
+        Assert.True(Dist(ai) > 25f);
+        ai.SendMessage("EnemyBulletDamage", 5);
+        Assert.True(RunUntil(delegate { return Dist(ai) < 3f; }, 12f));
+    }
+
+    [Fact]
+    public void AnArcherShootsTheHeroInRangeAndAParkedArrowFliesAndReturns()
+    {
+        Stage();
+        Wake();
+        LongEnemyAIProcess archer = Put(Archer("goblinarc"), 0f, 9f);
+        Assert.True(RunUntil(delegate { return archer.GetComponent<Animation>().IsPlaying("Attack"); }, 5f));
+        int hp = Data.currentHp;
+        archer.SendMessage("ShootArrow"); // the clip's shot event
+        Assert.True(RunUntil(delegate { return Data.currentHp < hp; }, 2f));
+        int share = Data.GetPlayerLevelData().maxHp / archer.attackPerDivi;
+        Assert.InRange(hp - Data.currentHp, share, 3 * share);
+
+        // A bow's parked arrow flies at the hero, hurts it and is parked again; one that misses comes back after 10 units.
+        GameObject bow = Kid(Root, "Bow", 0f, 0f, -6f);
+        GameObject arrowGo = GameHost.Child(bow, "Arrow");
+        arrowGo.SetActive(false);
+        arrowGo.AddComponent<SphereCollider>().isTrigger = true;
+        ArrowShoot arrow = arrowGo.AddComponent<ArrowShoot>();
+        arrow.enemyPos = bow.transform; arrow.attack = 20; arrow.boomFx = FxPrefab; arrow.xPosition = 0.3f;
+        hp = Data.currentHp;
+        arrow.ShootArrow();
+        Assert.Null(arrow.transform.parent);
+        Assert.True(RunUntil(delegate { return !arrowGo.activeSelf; }, 2f));
+        Assert.InRange(hp - Data.currentHp, 20, 24);
+        Assert.Same(bow.transform, arrow.transform.parent);
+        Assert.Equal(new Vector3(0.3f, 0.5f, 0f), arrow.transform.localPosition);
+        bow.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        hp = Data.currentHp;
+        arrow.ShootArrow();
+        Assert.True(RunUntil(delegate { return !arrowGo.activeSelf; }, 3f));
+        Assert.Same(bow.transform, arrow.transform.parent);
+        Assert.Equal(hp, Data.currentHp);
+    }
+
+    [Fact]
+    public void EachHitShowsItsNumberACriticalOnlyTheNextAndTheHpBarEmptiesOnOverkill()
+    {
+        Stage();
+        Wake();
+        EnemyAIProcess ai = Put(Melee("wolf"), 0f, 30f);
+        GameHost.Frames(1);
+        int before = ai.health;
+        ai.SendMessage("EnemyDamage", 30);
+        Assert.Equal((before - ai.health).ToString(), Shown(ai.gameObject).text);
+        Assert.Equal(new List<string> { "Hit" }, Shown(ai.gameObject).GetComponent<Animator>().triggers);
+        Assert.Equal((float)ai.health / ai.maxHealth, HpBar(ai).fillAmount, 4);
+        before = ai.health;
+        ai.SendMessage("CriticalProcess");
+        ai.SendMessage("EnemyDamage", 30);
+        Assert.Equal("Criti" + (before - ai.health), Shown(ai.gameObject).text);
+        Assert.Equal(new List<string> { "Crit" }, Shown(ai.gameObject).GetComponent<Animator>().triggers);
+        before = ai.health;
+        ai.SendMessage("EnemyDamage", 30);
+        Assert.Equal((before - ai.health).ToString(), Shown(ai.gameObject).text);
+        ai.SendMessage("EnemyDamage", 100000);
+        Assert.Equal(0f, HpBar(ai).fillAmount);
+        GameHost.Seconds(1f);
+        Assert.Equal(2, ai.transform.Find("EnemyCanvas").childCount); // the numbers are gone, bar and level stay
+
+        // The HUD-Text variant: a label cloned under the HUD root follows the monster and prints red numbers.
+        GameObject hudRoot = new GameObject("HudRoot");
+        GameObject label = EngineLoop.Prefab("Label");
+        label.AddComponent<HUDText>();
+        Part(label, "Bar", 0f, 0f, 0f).AddComponent<UISprite>();
+        GameObject mob = new GameObject("Mob");
+        mob.SetActive(false);
+        EnemyHud hud = mob.AddComponent<EnemyHud>();
+        hud.hudRoot = hudRoot.transform;
+        hud.enemyHud = label.transform;
+        mob.SetActive(true);
+        hud.DamagePrint("42");
+        HUDText shown = hudRoot.GetComponentInChildren<HUDText>();
+        Assert.Equal("42", shown.lastText);
+        Assert.Equal(Color.red, shown.lastColor);
+        Assert.Same(mob.transform, shown.GetComponent<UIFollowTarget>().target);
+        Assert.Equal(1f, hud.enemyHpBar.fillAmount);
+        Assert.Empty(EngineLoop.exceptions);
+    }
+
+    [Fact]
+    public void HitsAreCutByUpToHalfTheLevelInPercentAndOnlyBulletsLandInAnUnblockableAttack()
+    {
+        Stage();
+        Wake();
+        EnemyAIProcess ai = Put(Melee("wolf"), 0f, 3f);
+        ai.SendMessage("LevelSelect", 20);
+        ai.SendMessage("HealthSelect", 2000);
+        GameHost.Frames(1);
+        List<int> dealt = new List<int>();
+        for (int i = 0; i < 10; i++)
+        {
+            int h = ai.health;
+            ai.SendMessage("EnemyDamage", 1000);
+            dealt.Add(h - ai.health);
+        }
+        Assert.All(dealt, delegate (int d) { Assert.InRange(d, 900, 1000); });
+        Assert.Contains(dealt, delegate (int d) { return d < 1000; });
+
+        Assert.True(RunUntil(delegate { return ai.isAttackProgress; }, 30f));
+        int left = ai.health;
+        ai.SendMessage("EnemyDamage", 50);
+        ai.SendMessage("EnemyUpperDamage", 50);
+        Assert.Equal(left, ai.health);
+        ai.SendMessage("EnemyBulletDamage", 50);
+        Assert.True(ai.health < left);
+    }
+
+    [Fact]
+    public void EveryKillIsCountedAndOnlyTheQuestMonsterCountsForTheQuest()
+    {
+        Stage();
+        Wake();
+        EnemyAIProcess wolf = Put(Melee("wolf"), 0f, 30f);
+        EnemyAIProcess goblin = Put(Melee("goblin"), 10f, 30f);
+        goblin.isNoneItem = true;
+        LongEnemyAIProcess archer = Put(Archer("goblinarc"), -10f, 30f);
+        GameHost.Frames(1);
+        foreach (Component m in new Component[] { wolf, goblin, archer })
+        {
+            m.SendMessage("EnemyDamage", 100000);
+            GameHost.Frames(1);
+            m.SendMessage("UpperEnd");
+            GameHost.Frames(1);
+        }
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Monster"));
+        Assert.Equal(3, Scenes.monsterCount);
+        Assert.Equal(1, Data.questCount); // quest 1: wolves
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Drop").Length); // the goblin drops nothing
+        Assert.Equal(wolf.resultExp + goblin.resultExp + archer.resultExp, Data.currentExp);
+        Assert.Empty(EngineLoop.exceptions);
+    }
+
+    [Fact]
+    public void AGolemsHitMarksTheMonsterWhichThenAttacksTheGolem()
+    {
+        Stage();
+        Kid(Root, "GolemPos", 0f, 0f, 30f);
+        GameObject g = Kid(Root, "Golem", 0f, 0f, 30f);
+        g.tag = "Golem";
+        g.AddComponent<Animation>();
+        g.AddComponent<AudioSource>();
+        g.AddComponent<NavMeshAgent>();
+        EarthGolemAI golem = g.AddComponent<EarthGolemAI>();
+        golem.aClip = Clips(1);
+        golem.dieFx = FxPrefab;
+        golem.attackPos = Kid(g, "AttackPos", 0f, 0f, 1f).transform;
+        Wake();
+        EnemyAIProcess ai = Put(Melee("wolf"), 0f, 33f);
+        Assert.True(RunUntil(delegate { return g.GetComponent<Animation>().IsPlaying("Attack"); }, 5f));
+        g.SendMessage("EnemyAttack"); // the golem clip's hit event
+        Assert.True(ai.GetComponent<TargetingCheck>().isTargeting);
+        Assert.True(ai.health < ai.maxHealth);
+
+        int life = golem.health, hp = Data.currentHp;
+        Assert.True(RunUntil(delegate { return ai.GetComponent<Animation>().IsPlaying("Attack"); }, 15f));
+        ai.SendMessage("PlayerSightProcessAttack");
+        Assert.True(golem.health < life);
+        Assert.Equal(hp, Data.currentHp);
+    }
+
+    [Fact]
+    public void TheHerosSightHitsTheLiveMonstersInsideItAndDropsTheGoneOnes()
+    {
+        GameHost.NewEngine();
+        GameObject eye = new GameObject("Sight");
+        BoxCollider box = eye.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4f, 2f, 4f);
+        EnemySight sight = eye.AddComponent<EnemySight>();
+        GameObject a = Barrel(1f), b = Barrel(-1f), broken = Barrel(0.5f);
+        Barrel(10f);
+        broken.GetComponent<EnemyDieCheck>().isEnemyDie = true;
+        GameHost.Frames(1);
+        Assert.Equal(new List<GameObject> { a, b }, sight.monsterList);
+
+        Object.Destroy(b);
+        GameHost.Frames(1);
+        sight.SightProcess();
+        Assert.Equal(new List<GameObject> { a }, sight.monsterList);
+        Assert.True(a.GetComponent<EnemyDieCheck>().isEnemyDie);
+        Assert.Contains(a.GetComponent<BarralBreak>().breakFxs, AudioSource.playedAtPoint);
+        a.transform.position = new Vector3(10f, 0f, 0f);
+        GameHost.Frames(1);
+        Assert.Empty(sight.monsterList);
+    }
+
+    static GameObject Barrel(float x)
+    {
+        GameObject go = new GameObject("Barrel");
+        go.tag = "Monster";
+        go.transform.position = new Vector3(x, 0f, 0f);
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<EnemyDieCheck>();
+        go.AddComponent<Animation>();
+        go.AddComponent<BarralBreak>().breakFxs = new AudioClip("break");
+        return go;
+    }
+}
