@@ -1,20 +1,21 @@
 // Monsters of the battle stages (issue 8): spawn points, melee and ranged monsters, their HUD, sight and
-// golem targeting. The stage helpers below are shared with BossTests and TrapTests.
+// golem targeting. BattleStage, the scene they live in, is shared with BossTests and TrapTests.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-public class MonsterTests
+/// The objects of a battle scene and the prefabs its enemies use, as the scene would hold them.
+public abstract class BattleStage
 {
-    internal static PlayerData Data;
-    internal static GameObject Root, Hero, Exit, Buttons, Stick;
-    internal static ScenesManager Scenes;
-    internal static GameObject FxPrefab;
+    protected static PlayerData Data;
+    protected static GameObject Root, Hero, Exit, Buttons, Stick;
+    protected static ScenesManager Scenes;
+    protected static GameObject FxPrefab;
 
     /// A battle scene, still asleep: the hero (BattlePlayerBase) with its HUD, SceneManager, ItemManager, escape points.
-    internal static void Stage()
+    protected static void Stage()
     {
         GameHost.NewEngine();
         Data = GameHost.NewGame();
@@ -61,9 +62,9 @@ public class MonsterTests
         for (int i = 1; i <= 4; i++) Kid(Root, "EscapePos0" + i, i < 3 ? 40f : -40f, 0f, i % 2 == 0 ? 40f : -40f);
     }
 
-    internal static void Wake() { Root.SetActive(true); GameHost.Frames(1); }
+    protected static void Wake() { Root.SetActive(true); GameHost.Frames(1); }
 
-    internal static GameObject Kid(GameObject parent, string name, float x, float y, float z)
+    protected static GameObject Kid(GameObject parent, string name, float x, float y, float z)
     {
         GameObject go = GameHost.Child(parent, name);
         go.transform.localPosition = new Vector3(x, y, z);
@@ -71,7 +72,7 @@ public class MonsterTests
     }
 
     /// A part of a prefab (kept out of the scene like its parent).
-    internal static GameObject Part(GameObject prefab, string name, float x, float y, float z)
+    protected static GameObject Part(GameObject prefab, string name, float x, float y, float z)
     {
         GameObject go = EngineLoop.Prefab(name);
         go.transform.SetParent(prefab.transform);
@@ -79,7 +80,7 @@ public class MonsterTests
         return go;
     }
 
-    internal static AudioClip[] Clips(int n)
+    protected static AudioClip[] Clips(int n)
     {
         AudioClip[] clips = new AudioClip[n];
         for (int i = 0; i < n; i++) clips[i] = new AudioClip("clip" + i);
@@ -94,7 +95,7 @@ public class MonsterTests
     }
 
     /// The floating damage number prefab.
-    internal static GameObject Cbt()
+    protected static GameObject Cbt()
     {
         GameObject p = EngineLoop.Prefab("Cbt");
         p.AddComponent<RectTransform>();
@@ -104,16 +105,16 @@ public class MonsterTests
     }
 
     /// The latest damage number shown over go.
-    internal static Text Shown(GameObject go)
+    protected static Text Shown(GameObject go)
     {
         Transform canvas = go.transform.Find("EnemyCanvas");
         return canvas.GetChild(canvas.childCount - 1).GetComponent<Text>();
     }
 
-    internal static Image HpBar(Component c) { return c.transform.Find("EnemyCanvas/HealthBG/Health").GetComponent<Image>(); }
+    protected static Image HpBar(Component c) { return c.transform.Find("EnemyCanvas/HealthBG/Health").GetComponent<Image>(); }
 
     /// A monster body: controller, animation, sound, nav agent, AttackPos, EnemyCanvas with HP bar and level, patrol points.
-    internal static GameObject Body(string name)
+    protected static GameObject Body(string name)
     {
         GameObject p = EngineLoop.Prefab(name);
         p.tag = "Monster";
@@ -132,7 +133,7 @@ public class MonsterTests
         return p;
     }
 
-    internal static EnemyAIProcess Melee(string id)
+    protected static EnemyAIProcess Melee(string id)
     {
         EnemyAIProcess ai = Body("Monster").AddComponent<EnemyAIProcess>();
         ai.monsterID = id;
@@ -144,7 +145,7 @@ public class MonsterTests
         return ai;
     }
 
-    internal static LongEnemyAIProcess Archer(string id)
+    protected static LongEnemyAIProcess Archer(string id)
     {
         GameObject p = Body("Archer");
         LongEnemyAIProcess a = p.AddComponent<LongEnemyAIProcess>();
@@ -160,7 +161,7 @@ public class MonsterTests
     }
 
     /// A straight shot (UfoBulletProcess keeping the muzzle's heading) that hurts the hero it touches.
-    internal static GameObject Shot(string name, float speed)
+    protected static GameObject Shot(string name, float speed)
     {
         GameObject p = EngineLoop.Prefab(name);
         p.AddComponent<Rigidbody>();
@@ -172,13 +173,13 @@ public class MonsterTests
         return p;
     }
 
-    internal static T Put<T>(T prefab, float x, float z) where T : Component
+    protected static T Put<T>(T prefab, float x, float z) where T : Component
     {
         return (T)Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.identity);
     }
 
     /// The hero steps up behind target (facing +z) and lands one combo hit (the clip's event), or an upper cut.
-    internal static void Strike(Component target, bool upper)
+    protected static void Strike(Component target, bool upper)
     {
         Hero.transform.position = target.transform.position - new Vector3(0f, 0f, 1.5f);
         Hero.transform.rotation = Quaternion.identity;
@@ -186,14 +187,18 @@ public class MonsterTests
         GameHost.Frames(1);
     }
 
-    internal static float Dist(Component a) { return Vector3.Distance(a.transform.position, Hero.transform.position); }
+    protected static float Dist(Component a) { return Vector3.Distance(a.transform.position, Hero.transform.position); }
 
-    internal static bool RunUntil(System.Func<bool> done, float seconds)
+    protected static bool RunUntil(System.Func<bool> done, float seconds)
     {
         for (float t = 0f; t < seconds && !done(); t += 0.02f) GameHost.Frames(1);
         return done();
     }
 
+}
+
+public class MonsterTests : BattleStage
+{
     [Fact]
     public void ASpawnedMonsterPatrolsChasesAttacksAndDiesForTheHero()
     {
