@@ -1,28 +1,26 @@
-// Monsters of the battle stages (issue 8): spawn points, melee and ranged monsters, their HUD, sight and
-// golem targeting. BattleStage, the scene they live in, is shared with BossTests and TrapTests.
+// Monsters of the battle stages (issue 8). BattleStage, the scene they live in, is shared with BossTests and TrapTests.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
-/// The objects of a battle scene and the prefabs its enemies use, as the scene would hold them.
+/// A battle scene as it would be loaded: the hero (BattlePlayerBase, BattlePlayerInfo), SceneManager, ItemManager, escape points.
 public abstract class BattleStage
 {
     protected static PlayerData Data;
-    protected static GameObject Root, Hero, Exit, Buttons, Stick;
+    protected static GameObject Root, Hero, Exit, Buttons, Stick, Fx;
     protected static ScenesManager Scenes;
-    protected static GameObject FxPrefab;
+    static int _hp;
 
-    /// A battle scene, still asleep: the hero (BattlePlayerBase) with its HUD, SceneManager, ItemManager, escape points.
     protected static void Stage()
     {
         GameHost.NewEngine();
         Data = GameHost.NewGame();
         Data.MaxHp = 100000; // the hero outlives every test; enemies draw their damage from the level table
-        FxPrefab = EngineLoop.Prefab("Fx");
+        Fx = EngineLoop.Prefab("Fx");
         Root = GameHost.SceneRoot("Battle");
-        Hero = GameHost.Child(Root, "Player");
+        Hero = Kid(Root, "Player", 0f, 0f, 0f);
         Hero.tag = "Player";
         Hero.AddComponent<CharacterController>().center = new Vector3(0f, 1f, 0f);
         Hero.AddComponent<Animation>();
@@ -30,7 +28,7 @@ public abstract class BattleStage
         BattlePlayerBase pBase = Hero.AddComponent<BattlePlayerBase>();
         pBase.cbtPrefab = Cbt();
         pBase.aClips = Clips(6);
-        pBase.hitFxs = new GameObject[] { FxPrefab, FxPrefab, FxPrefab };
+        pBase.hitFxs = new GameObject[] { Fx, Fx, Fx };
         pBase.levelupFx = GameHost.Child(Hero, "LevelUp");
         GameHost.Child(Hero, "EnemyCanvas");
         Kid(Hero, "BulletTarget", 0f, 1f, 0f).tag = "BulletTarget";
@@ -44,25 +42,30 @@ public abstract class BattleStage
         info.tag = "PlayerInfo";
         BattlePlayerInfo pInfo = info.AddComponent<BattlePlayerInfo>();
         Text[] t = GameHost.NewTexts(info, "T", 11);
-        pInfo.name = t[0]; pInfo.hp = t[1]; pInfo.mp = t[2]; pInfo.level = t[3]; pInfo.gold = t[4];
-        pInfo.respawn = t[5]; pInfo.crystal = t[6]; pInfo.amethyst = t[7];
-        pInfo.languageText = new Text[] { t[8], t[9], t[10] };
+        pInfo.name = t[0]; pInfo.hp = t[1]; pInfo.mp = t[2]; pInfo.level = t[3]; pInfo.gold = t[4]; pInfo.respawn = t[5];
+        pInfo.crystal = t[6]; pInfo.amethyst = t[7]; pInfo.languageText = new Text[] { t[8], t[9], t[10] };
         pInfo.hpBar = info.AddComponent<Image>(); pInfo.mpBar = info.AddComponent<Image>(); pInfo.expBar = info.AddComponent<Image>();
         GameObject sm = GameHost.Child(Root, "SceneManager");
         sm.tag = "SceneManager";
         sm.AddComponent<AudioSource>();
         Scenes = sm.AddComponent<ScenesManager>();
-        Exit = GameHost.Child(Root, "Exit");
-        Scenes.exitDoor = Exit;
+        Scenes.exitDoor = Exit = GameHost.Child(Root, "Exit");
         GameObject im = GameHost.Child(Root, "ItemManager");
         im.tag = "ItemManager";
         ItemManager items = im.AddComponent<ItemManager>();
-        items.golds = new GameObject[] { Drop("Gold"), Drop("Gold"), Drop("Gold") };
-        items.fieldItems = new GameObject[] { Drop("Item"), Drop("Item"), Drop("Item") };
+        GameObject drop = EngineLoop.Prefab("Drop");
+        drop.tag = "Drop";
+        items.golds = items.fieldItems = new GameObject[] { drop, drop, drop };
         for (int i = 1; i <= 4; i++) Kid(Root, "EscapePos0" + i, i < 3 ? 40f : -40f, 0f, i % 2 == 0 ? 40f : -40f);
     }
 
-    protected static void Wake() { Root.SetActive(true); GameHost.Frames(1); }
+    protected static void Wake() { Root.SetActive(true); GameHost.Frames(1); Took(); }
+
+    /// The hero's HP lost since the last call.
+    protected static int Took() { int d = _hp - Data.currentHp; _hp = Data.currentHp; return d; }
+
+    /// A share of the hero's level HP, the base of most enemies' damage.
+    protected static int Share(int divi) { return Data.GetPlayerLevelData().maxHp / divi; }
 
     protected static GameObject Kid(GameObject parent, string name, float x, float y, float z)
     {
@@ -71,7 +74,7 @@ public abstract class BattleStage
         return go;
     }
 
-    /// A part of a prefab (kept out of the scene like its parent).
+    /// A part of a prefab, kept out of the scene like it.
     protected static GameObject Part(GameObject prefab, string name, float x, float y, float z)
     {
         GameObject go = EngineLoop.Prefab(name);
@@ -87,14 +90,7 @@ public abstract class BattleStage
         return clips;
     }
 
-    static GameObject Drop(string name)
-    {
-        GameObject p = EngineLoop.Prefab(name);
-        p.tag = "Drop";
-        return p;
-    }
-
-    /// The floating damage number prefab.
+    /// The floating damage number.
     protected static GameObject Cbt()
     {
         GameObject p = EngineLoop.Prefab("Cbt");
@@ -104,16 +100,15 @@ public abstract class BattleStage
         return p;
     }
 
-    /// The latest damage number shown over go.
-    protected static Text Shown(GameObject go)
+    protected static Text Shown(Component c)
     {
-        Transform canvas = go.transform.Find("EnemyCanvas");
+        Transform canvas = c.transform.Find("EnemyCanvas");
         return canvas.GetChild(canvas.childCount - 1).GetComponent<Text>();
     }
 
     protected static Image HpBar(Component c) { return c.transform.Find("EnemyCanvas/HealthBG/Health").GetComponent<Image>(); }
 
-    /// A monster body: controller, animation, sound, nav agent, AttackPos, EnemyCanvas with HP bar and level, patrol points.
+    /// A monster body: AttackPos, EnemyCanvas with HP bar and level text, patrol points (02 and 03 under 01).
     protected static GameObject Body(string name)
     {
         GameObject p = EngineLoop.Prefab(name);
@@ -136,11 +131,8 @@ public abstract class BattleStage
     protected static EnemyAIProcess Melee(string id)
     {
         EnemyAIProcess ai = Body("Monster").AddComponent<EnemyAIProcess>();
-        ai.monsterID = id;
-        ai.monsterNameNumber = 1;
-        ai.aClip = Clips(2);
-        ai.cbtPrefab = Cbt();
-        ai.hitFx = ai.dieFxPrefab = ai.downFxPrefab = FxPrefab;
+        ai.monsterID = id; ai.monsterNameNumber = 1; ai.aClip = Clips(2); ai.cbtPrefab = Cbt();
+        ai.hitFx = ai.dieFxPrefab = ai.downFxPrefab = Fx;
         ai.attackDist = 2f;
         return ai;
     }
@@ -149,27 +141,25 @@ public abstract class BattleStage
     {
         GameObject p = Body("Archer");
         LongEnemyAIProcess a = p.AddComponent<LongEnemyAIProcess>();
-        a.monsterID = id;
-        a.monsterNameNumber = 3;
-        a.aClip = Clips(2);
-        a.cbtPrefab = Cbt();
-        a.dieFxPrefab = a.downFxPrefab = a.shootSmokePrefab = FxPrefab;
+        a.monsterID = id; a.monsterNameNumber = 3; a.aClip = Clips(2); a.cbtPrefab = Cbt();
+        a.dieFxPrefab = a.downFxPrefab = a.shootSmokePrefab = Fx;
         a.attackPerDivi = 10; a.healthPerMulti = 10; a.attackDist = 8f; a.maxTime = 0.5f;
         a.arrowPos = p.transform.Find("AttackPos");
-        a.arrowPrefab = Shot("Arrow", 10f);
+        a.arrowPrefab = Shot(10f);
         return a;
     }
 
-    /// A straight shot (UfoBulletProcess keeping the muzzle's heading) that hurts the hero it touches.
-    protected static GameObject Shot(string name, float speed)
+    /// A straight shot (UfoBulletProcess keeping the muzzle's heading) that hurts the hero by its base damage and up to as much again.
+    protected static GameObject Shot(float speed)
     {
-        GameObject p = EngineLoop.Prefab(name);
+        GameObject p = EngineLoop.Prefab("Shot");
+        p.tag = "Shot";
         p.AddComponent<Rigidbody>();
         p.AddComponent<SphereCollider>().isTrigger = true;
         UfoBulletProcess shot = p.AddComponent<UfoBulletProcess>();
         shot.isBaseShoot = true;
         shot.bulletspeed = speed;
-        shot.BulletHitTypeFx = shot.groundFxPrefab = FxPrefab;
+        shot.BulletHitTypeFx = shot.groundFxPrefab = Fx;
         return p;
     }
 
@@ -178,7 +168,7 @@ public abstract class BattleStage
         return (T)Object.Instantiate(prefab, new Vector3(x, 0f, z), Quaternion.identity);
     }
 
-    /// The hero steps up behind target (facing +z) and lands one combo hit (the clip's event), or an upper cut.
+    /// The hero steps up behind target facing +z, and its combo (or upper cut) clip's hit event lands.
     protected static void Strike(Component target, bool upper)
     {
         Hero.transform.position = target.transform.position - new Vector3(0f, 0f, 1.5f);
@@ -195,6 +185,7 @@ public abstract class BattleStage
         return done();
     }
 
+    protected static bool Playing(Component c, string clip) { return c.GetComponent<Animation>().IsPlaying(clip); }
 }
 
 public class MonsterTests : BattleStage
@@ -209,8 +200,7 @@ public class MonsterTests : BattleStage
         EnemySpawnPoint spawn = point.AddComponent<EnemySpawnPoint>();
         spawn.mobPraps = new GameObject[] { Melee("wolf").gameObject }; // quest 1 hunts wolves
         spawn.spawnPoint = new Transform[] { point.transform };
-        spawn.lowLevel = 2; spawn.highetLevel = 4; spawn.resultExp = 30; spawn.attackPer = 8;
-        spawn.healthPer = 10; spawn.goldRange = 2; spawn.itemRange = 1;
+        spawn.lowLevel = 2; spawn.highetLevel = 4; spawn.resultExp = 30; spawn.attackPer = 8; spawn.healthPer = 10; spawn.goldRange = 2; spawn.itemRange = 1;
         Wake();
         GameHost.Seconds(1f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Monster"));
@@ -220,39 +210,32 @@ public class MonsterTests : BattleStage
         EnemyAIProcess ai = GameObject.FindGameObjectWithTag("Monster").GetComponent<EnemyAIProcess>();
         Assert.False(point.activeSelf);
         Assert.InRange(ai.mLevel, 2, 4);
-        Assert.Equal(8, ai.attackPerDivi); Assert.Equal(30, ai.resultExp);
-        Assert.Equal(2, ai.resultGoldSelect); Assert.Equal(1, ai.resultItemSelect);
+        Assert.Equal(new int[] { 8, 30, 2, 1 }, new int[] { ai.attackPerDivi, ai.resultExp, ai.resultGoldSelect, ai.resultItemSelect });
         Assert.Equal(Data.attack * (10 + ai.mLevel), ai.maxHealth);
-        Assert.Equal("Lv" + ai.mLevel + "  " + DataManager.QuestMonsterMultiLanguage(1),
-            ai.transform.Find("EnemyCanvas/Link_LevelText").GetComponent<Text>().text);
+        Assert.Equal("Lv" + ai.mLevel + "  " + DataManager.QuestMonsterMultiLanguage(1), ai.transform.Find("EnemyCanvas/Link_LevelText").GetComponent<Text>().text);
 
         // Out of its 6-unit sight it walks between its patrol points, which lie away from the hero.
         Vector3 start = ai.transform.position;
         GameHost.Seconds(3f);
-        Assert.True(ai.isPtrol);
+        Assert.True(ai.isPtrol && Dist(ai) > 6f);
         Assert.NotEqual(start, ai.transform.position);
-        Assert.True(Dist(ai) > 6f);
 
-        // In sight it runs at the hero and attacks; the clip's hit event hurts the hero.
         Hero.transform.position = new Vector3(0f, 0f, 17f);
-        Animation anim = ai.GetComponent<Animation>();
-        Assert.True(RunUntil(delegate { return anim.IsPlaying("Attack"); }, 15f));
+        Assert.True(RunUntil(delegate { return Playing(ai, "Attack"); }, 15f));
         Assert.True(Dist(ai) < ai.attackDist);
-        int hp = Data.currentHp;
-        ai.SendMessage("PlayerSightProcessAttack");
-        int share = Data.GetPlayerLevelData().maxHp / 8;
-        Assert.InRange(hp - Data.currentHp, share, share + share / 2);
-        Assert.Equal((hp - Data.currentHp).ToString(), Shown(Hero).text);
+        ai.SendMessage("PlayerSightProcessAttack"); // the clip's hit event
+        int took = Took();
+        Assert.InRange(took, Share(8), Share(8) * 3 / 2);
+        Assert.Equal(took.ToString(), Shown(Hero.transform).text);
         GameHost.Frames(1);
 
-        // The hero's combo hits show their number and the HP bar; upper cuts launch it and push it back.
         Strike(ai, false);
-        Assert.Equal((ai.maxHealth - ai.health).ToString(), Shown(ai.gameObject).text);
+        Assert.Equal((ai.maxHealth - ai.health).ToString(), Shown(ai).text);
         Assert.Equal((float)ai.health / ai.maxHealth, HpBar(ai).fillAmount, 4);
         for (int i = 0; i < 4; i++) Strike(ai, true);
-        Assert.Contains("Airhit", anim.played);
+        Assert.Contains("Airhit", ai.GetComponent<Animation>().played);
         Vector3 launched = ai.transform.position;
-        GameHost.Frames(10);
+        GameHost.Frames(10); // the fourth air hit knocks it back
         Assert.True(Vector3.Dot(ai.transform.position - launched, ai.transform.forward) < -0.5f);
         ai.SendMessage("UpperEnd");
         Assert.False(ai.isUpper);
@@ -266,10 +249,7 @@ public class MonsterTests : BattleStage
         Assert.Null(GameObject.FindGameObjectWithTag("Monster"));
         Assert.Equal(1, Scenes.monsterCount);
         Assert.Single(GameObject.FindGameObjectsWithTag("Drop"));
-        Assert.Equal(30, Data.currentExp);
-        Assert.Equal(30, Data.fireMonCurrentExp);
-        Assert.Equal(30, Data.earthMonCurrentExp);
-        Assert.Equal(1, Data.questCount);
+        Assert.Equal(new int[] { 30, 30, 30, 1 }, new int[] { Data.currentExp, Data.fireMonCurrentExp, Data.earthMonCurrentExp, Data.questCount });
         Assert.Empty(EngineLoop.exceptions);
     }
 
@@ -291,33 +271,29 @@ public class MonsterTests : BattleStage
         Stage();
         Wake();
         LongEnemyAIProcess archer = Put(Archer("goblinarc"), 0f, 9f);
-        Assert.True(RunUntil(delegate { return archer.GetComponent<Animation>().IsPlaying("Attack"); }, 5f));
-        int hp = Data.currentHp;
+        Assert.True(RunUntil(delegate { return Playing(archer, "Attack"); }, 5f));
         archer.SendMessage("ShootArrow"); // the clip's shot event
-        Assert.True(RunUntil(delegate { return Data.currentHp < hp; }, 2f));
-        int share = Data.GetPlayerLevelData().maxHp / archer.attackPerDivi;
-        Assert.InRange(hp - Data.currentHp, share, 3 * share);
+        GameHost.Seconds(1f);
+        Assert.InRange(Took(), Share(10), 3 * Share(10));
 
-        // A bow's parked arrow flies at the hero, hurts it and is parked again; one that misses comes back after 10 units.
+        // A bow's parked arrow hurts the hero and is parked again; one that misses is called back after 10 units.
         GameObject bow = Kid(Root, "Bow", 0f, 0f, -6f);
         GameObject arrowGo = GameHost.Child(bow, "Arrow");
         arrowGo.SetActive(false);
         arrowGo.AddComponent<SphereCollider>().isTrigger = true;
         ArrowShoot arrow = arrowGo.AddComponent<ArrowShoot>();
-        arrow.enemyPos = bow.transform; arrow.attack = 20; arrow.boomFx = FxPrefab; arrow.xPosition = 0.3f;
-        hp = Data.currentHp;
+        arrow.enemyPos = bow.transform; arrow.attack = 20; arrow.boomFx = Fx; arrow.xPosition = 0.3f;
         arrow.ShootArrow();
         Assert.Null(arrow.transform.parent);
         Assert.True(RunUntil(delegate { return !arrowGo.activeSelf; }, 2f));
-        Assert.InRange(hp - Data.currentHp, 20, 24);
+        Assert.InRange(Took(), 20, 24);
         Assert.Same(bow.transform, arrow.transform.parent);
         Assert.Equal(new Vector3(0.3f, 0.5f, 0f), arrow.transform.localPosition);
         bow.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-        hp = Data.currentHp;
         arrow.ShootArrow();
         Assert.True(RunUntil(delegate { return !arrowGo.activeSelf; }, 3f));
         Assert.Same(bow.transform, arrow.transform.parent);
-        Assert.Equal(hp, Data.currentHp);
+        Assert.Equal(0, Took());
     }
 
     [Fact]
@@ -327,30 +303,28 @@ public class MonsterTests : BattleStage
         Wake();
         EnemyAIProcess ai = Put(Melee("wolf"), 0f, 30f);
         GameHost.Frames(1);
-        int before = ai.health;
-        ai.SendMessage("EnemyDamage", 30);
-        Assert.Equal((before - ai.health).ToString(), Shown(ai.gameObject).text);
-        Assert.Equal(new List<string> { "Hit" }, Shown(ai.gameObject).GetComponent<Animator>().triggers);
-        Assert.Equal((float)ai.health / ai.maxHealth, HpBar(ai).fillAmount, 4);
-        before = ai.health;
-        ai.SendMessage("CriticalProcess");
-        ai.SendMessage("EnemyDamage", 30);
-        Assert.Equal("Criti" + (before - ai.health), Shown(ai.gameObject).text);
-        Assert.Equal(new List<string> { "Crit" }, Shown(ai.gameObject).GetComponent<Animator>().triggers);
-        before = ai.health;
-        ai.SendMessage("EnemyDamage", 30);
-        Assert.Equal((before - ai.health).ToString(), Shown(ai.gameObject).text);
+        string[] texts = new string[3], triggers = new string[3], dealt = new string[3];
+        for (int i = 0; i < 3; i++)
+        {
+            int before = ai.health;
+            if (i == 1) ai.SendMessage("CriticalProcess");
+            ai.SendMessage("EnemyDamage", 30);
+            dealt[i] = (before - ai.health).ToString();
+            texts[i] = Shown(ai).text;
+            triggers[i] = Shown(ai).GetComponent<Animator>().triggers[0];
+            Assert.Equal((float)ai.health / ai.maxHealth, HpBar(ai).fillAmount, 4);
+        }
+        Assert.Equal(new string[] { dealt[0], "Criti" + dealt[1], dealt[2] }, texts);
+        Assert.Equal(new string[] { "Hit", "Crit", "Hit" }, triggers);
         ai.SendMessage("EnemyDamage", 100000);
         Assert.Equal(0f, HpBar(ai).fillAmount);
         GameHost.Seconds(1f);
         Assert.Equal(2, ai.transform.Find("EnemyCanvas").childCount); // the numbers are gone, bar and level stay
 
-        // The HUD-Text variant: a label cloned under the HUD root follows the monster and prints red numbers.
-        GameObject hudRoot = new GameObject("HudRoot");
-        GameObject label = EngineLoop.Prefab("Label");
+        // The HUD-Text variant: a label cloned under the HUD root follows its monster and prints red numbers.
+        GameObject hudRoot = new GameObject("HudRoot"), label = EngineLoop.Prefab("Label"), mob = new GameObject("Mob");
         label.AddComponent<HUDText>();
         Part(label, "Bar", 0f, 0f, 0f).AddComponent<UISprite>();
-        GameObject mob = new GameObject("Mob");
         mob.SetActive(false);
         EnemyHud hud = mob.AddComponent<EnemyHud>();
         hud.hudRoot = hudRoot.transform;
@@ -398,8 +372,7 @@ public class MonsterTests : BattleStage
     {
         Stage();
         Wake();
-        EnemyAIProcess wolf = Put(Melee("wolf"), 0f, 30f);
-        EnemyAIProcess goblin = Put(Melee("goblin"), 10f, 30f);
+        EnemyAIProcess wolf = Put(Melee("wolf"), 0f, 30f), goblin = Put(Melee("goblin"), 10f, 30f);
         goblin.isNoneItem = true;
         LongEnemyAIProcess archer = Put(Archer("goblinarc"), -10f, 30f);
         GameHost.Frames(1);
@@ -430,20 +403,20 @@ public class MonsterTests : BattleStage
         g.AddComponent<NavMeshAgent>();
         EarthGolemAI golem = g.AddComponent<EarthGolemAI>();
         golem.aClip = Clips(1);
-        golem.dieFx = FxPrefab;
+        golem.dieFx = Fx;
         golem.attackPos = Kid(g, "AttackPos", 0f, 0f, 1f).transform;
         Wake();
         EnemyAIProcess ai = Put(Melee("wolf"), 0f, 33f);
-        Assert.True(RunUntil(delegate { return g.GetComponent<Animation>().IsPlaying("Attack"); }, 5f));
+        Assert.True(RunUntil(delegate { return Playing(golem, "Attack"); }, 5f));
         g.SendMessage("EnemyAttack"); // the golem clip's hit event
         Assert.True(ai.GetComponent<TargetingCheck>().isTargeting);
         Assert.True(ai.health < ai.maxHealth);
 
-        int life = golem.health, hp = Data.currentHp;
-        Assert.True(RunUntil(delegate { return ai.GetComponent<Animation>().IsPlaying("Attack"); }, 15f));
+        int life = golem.health;
+        Assert.True(RunUntil(delegate { return Playing(ai, "Attack"); }, 15f));
         ai.SendMessage("PlayerSightProcessAttack");
         Assert.True(golem.health < life);
-        Assert.Equal(hp, Data.currentHp);
+        Assert.Equal(0, Took());
     }
 
     [Fact]
