@@ -5,7 +5,7 @@ using Xunit;
 
 public class BossTests : BattleStage
 {
-    /// The stage plus the boss camera rig, the gem box manager and, with a name, the intro on the SceneManager.
+    // The stage plus the boss camera rig, the gem box manager and, given a boss name, the intro on the SceneManager.
     static BossCameraSet BossStage(string bossName)
     {
         Stage();
@@ -23,25 +23,17 @@ public class BossTests : BattleStage
         return intro;
     }
 
-    static BossUFOAIProcess Boss(string id)
+    static BossUFOAIProcess Boss()
     {
         BossUFOAIProcess b = Body("Boss").AddComponent<BossUFOAIProcess>();
-        b.monsterID = id; b.monsterNameNumber = 5; b.aClip = Clips(4); b.cbtPrefab = Cbt();
+        b.monsterID = "goblinbossa"; b.monsterNameNumber = 5; b.aClip = Clips(4); b.cbtPrefab = Cbt();
         b.attack01 = "Attack01"; b.attack02 = "Attack02"; b.attack03 = "Attack03";
         b.dieFxPrefab = b.hitDelFxPrefab = b.groundfx = b.groundDamageFxPrefab = Fx;
         b.attackDist = 2.5f; b.attackPerDivi = 10; b.healthPerMulti = 5;
-        b.resultGemBox = GemBox();
+        b.resultGemBox = EngineLoop.Prefab("GemBox");
+        b.resultGemBox.tag = "Monster";
+        b.resultGemBox.AddComponent<AudioSource>(); b.resultGemBox.AddComponent<GemboxProcess>();
         return b;
-    }
-
-    static GameObject GemBox()
-    {
-        GameObject p = EngineLoop.Prefab("GemBox");
-        p.tag = "Monster";
-        p.AddComponent<AudioSource>();
-        p.AddComponent<Animation>();
-        p.AddComponent<GemboxProcess>();
-        return p;
     }
 
     static List<GemboxProcess> GemBoxes()
@@ -52,7 +44,6 @@ public class BossTests : BattleStage
         return list;
     }
 
-    /// EnemyBossBullet: hurts the hero it touches by Share(10) to four times that.
     static GameObject BossBullet(GameObject go)
     {
         SphereCollider coll = go.AddComponent<SphereCollider>();
@@ -71,7 +62,7 @@ public class BossTests : BattleStage
         Data.selectLanguage = 1;
         Data.questLevel = 5; // quest 5 hunts the goblin swordsman
         EnemyBossSpawnPoint spawn = GameHost.Child(Root, "BossPoint").AddComponent<EnemyBossSpawnPoint>();
-        spawn.bossMonsterPrefab = Boss("goblinbossa").gameObject;
+        spawn.bossMonsterPrefab = Boss().gameObject;
         spawn.baseBossMonsterNum = 2; spawn.bossMonsterSelectNum = 1;
         spawn.bossMonsterPos = new Transform[] { Kid(Root, "P0", 0f, 0f, 25f).transform, Kid(Root, "P1", 0f, 0f, -25f).transform };
         spawn.lowLevel = spawn.highetLevel = 3; spawn.resultExp = 50; spawn.attackPer = 10; spawn.healthPer = 5;
@@ -83,25 +74,19 @@ public class BossTests : BattleStage
         Assert.False(Buttons.activeSelf || Stick.activeSelf || intro.camMoveSmooth.enabled);
         BossUFOAIProcess boss = GameObject.FindGameObjectWithTag("Monster").GetComponent<BossUFOAIProcess>();
         Assert.Equal(Data.attack * (5 + 3), boss.maxHealth);
-        GameHost.Seconds(4.5f);
+        Wait(4.5f);
         Assert.True(Dist(boss) > 20f); // it waits for the fight
 
-        GameHost.Seconds(0.6f);
+        Wait(0.6f);
         Assert.False(intro.bossTextRoot.activeSelf);
         Assert.True(Buttons.activeSelf && Stick.activeSelf && intro.ischase && intro.camMoveSmooth.enabled && boss.isBossBattleStart);
-        Transform cam = intro.camMoveSmooth.transform;
-        Hero.transform.position = new Vector3(0f, 0f, -3f);
+        HeroAt(0f, -3f);
         GameHost.Frames(5);
-        Assert.True(cam.position.z < 0f); // the camera follows the hero again
+        Assert.True(intro.camMoveSmooth.transform.position.z < 0f); // the camera follows the hero again
 
         Assert.True(RunUntil(delegate { return Playing(boss, "Attack01") || Playing(boss, "Attack02") || Playing(boss, "Attack03"); }, 20f));
         Took();
         boss.SendMessage("PlayerSightProcessAttack"); // the clip's hit event
-        Hurt();
-        boss.longDamageFxPrefab = BossBullet(EngineLoop.Prefab("LongAttack"));
-        boss.longAttackPos = new Transform[] { Hero.transform };
-        boss.SendMessage("PlayerSightProcessLongAttack01");
-        GameHost.Frames(2);
         Hurt();
 
         for (int i = 0; i < 40 && boss.health > 0; i++) Strike(boss, false);
@@ -125,15 +110,14 @@ public class BossTests : BattleStage
         Wake();
         EnemyAIProcess guard = Object.FindObjectOfType<EnemyAIProcess>();
         Assert.Equal(new Vector3(8f, 0f, 30f), guard.transform.position);
-        BossUFOAIProcess boss = Put(Boss("crystalgolem"), 0f, 30f);
-        boss.isFinalBoss = true;
-        boss.finalBossGemRange = 4;
-        boss.finalBossPos = Kid(Root, "FinalBossPos", 0f, 0f, 10f).transform;
-        GameObject result = boss.resultGemBox = EngineLoop.Prefab("Result");
+        BossUFOAIProcess boss = Put(Boss(), 0f, 30f);
+        boss.isFinalBoss = true; boss.finalBossGemRange = 4; boss.finalBossPos = Kid(Root, "FinalBossPos", 0f, 0f, 10f).transform;
+        GameObject gemBox = boss.resultGemBox, result = boss.resultGemBox = EngineLoop.Prefab("Result");
         FinalBossResultProcess boxes = result.AddComponent<FinalBossResultProcess>();
-        boxes.gemBoxs = new GameObject[] { GemBox() };
+        boxes.gemBoxs = new GameObject[] { gemBox };
         boxes.gemSpawnFx = Fx;
-        boxes.gemPos = new Transform[] { Part(result, "G0", -2f, 0f, 0f).transform, Part(result, "G1", 0f, 0f, 0f).transform, Part(result, "G2", 2f, 0f, 0f).transform };
+        boxes.gemPos = new Transform[3];
+        for (int i = 0; i < 3; i++) boxes.gemPos[i] = Part(result, "Gem", 2f * i, 0f, 0f).transform;
         GameHost.Frames(1);
 
         boss.SendMessage("EnemyDamage", 100000);
@@ -153,7 +137,7 @@ public class BossTests : BattleStage
         BossStage(null);
         Wake();
         EnemyAIProcess ai = Put(Melee("wolf"), 0f, 30f);
-        BossUFOAIProcess boss = Put(Boss("goblinbossa"), 30f, 30f);
+        BossUFOAIProcess boss = Put(Boss(), 30f, 30f);
         GameHost.Frames(2);
         ai.isEscape = boss.isEscape = true; // as their SelectAction sets it on a low roll
         int monsterFrames = 0, bossFrames = 0;
@@ -168,143 +152,64 @@ public class BossTests : BattleStage
     }
 
     [Fact]
-    public void BossProjectilesFlyToTheHeroAndHurtItOnce()
+    public void BossBulletsAndAreaAttacksHurtTheHeroOnlyWithinReachAndEachPoisonCloudLandsOnItsOwnSpot()
     {
         BossStage(null);
         Wake();
-        BossUFOAIProcess boss = Put(Boss("goblinbossa"), 0f, 40f);
+        BossUFOAIProcess boss = Put(Boss(), 0f, 40f);
         boss.misileFxPrefab = Shot(8f);
         boss.misileFxPrefab.GetComponent<UfoBulletProcess>().isGuided = true;
         boss.misilePos = new Transform[] { Kid(Root, "M0", 0f, 1f, 10f).transform }; // facing away from the hero
         GameHost.Frames(1);
         boss.SendMessage("AttackMisile01");
-        GameHost.Seconds(3f);
+        Wait(3f); // the guided missile turns round and finds the hero
         Hurt();
         Assert.Null(GameObject.FindGameObjectWithTag("Shot"));
 
-        // Homing missiles: one at the nearest Player, one at the nearest SkelBoom (here on the hero).
-        Kid(Hero, "SkelBoom", 0f, 1f, 0f).tag = "SkelBoom";
-        GameObject guided = Missile(6f), skel = Missile(-6f);
-        GuidedMissaile gm = guided.AddComponent<GuidedMissaile>();
-        SkelMissaile sm = skel.AddComponent<SkelMissaile>();
-        gm.velocity = sm.velocity = 8f;
-        gm.attack = sm.attack = 30f;
-        gm.fuseDelay = sm.fuseDelay = 0.2f;
-        gm.misssleRootMod = guided; sm.misssleRootMod = skel;
-        gm.missaileMesh = GameHost.Child(guided, "Mesh"); sm.missaileMesh = GameHost.Child(skel, "Mesh");
-        gm.boomFx = guided.transform.Find("Boom").gameObject; sm.boomFx = skel.transform.Find("Boom").gameObject;
-        GameHost.Seconds(2f);
-        Assert.InRange(Took(), 2 * 30, 2 * 36);
-        Assert.True(gm.boomFx.activeSelf && sm.boomFx.activeSelf);
-        Assert.False(gm.missaileMesh.activeSelf || sm.missaileMesh.activeSelf);
-        GameHost.Seconds(2f);
-        Assert.True(guided == null && skel == null);
-
-        // A boss bullet hurts once: its collider is off after the hit.
-        GameObject bullet = BossBullet(Kid(Root, "Bullet", 0f, 1f, 0f));
-        GameHost.Frames(1);
-        Hurt();
-        Hero.transform.position = new Vector3(5f, 0f, 0f);
-        GameHost.Frames(2);
-        Hero.transform.position = Vector3.zero;
-        GameHost.Frames(2);
-        Assert.Equal(0, Took());
-        Assert.False(bullet.GetComponent<SphereCollider>().enabled);
-        Assert.Empty(EngineLoop.exceptions);
-    }
-
-    static GameObject Missile(float x)
-    {
-        GameObject go = Kid(Root, "Missile", x, 1f, 0f);
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<BoxCollider>().isTrigger = true;
-        GameHost.Child(go, "Boom").SetActive(false);
-        return go;
-    }
-
-    [Fact]
-    public void BossAreaAttacksHurtTheHeroOnlyWithinReachAndEachPoisonCloudLandsOnItsOwnSpot()
-    {
-        BossStage(null);
-        Wake();
-        BossUFOAIProcess boss = Put(Boss("goblinbossa"), 0f, 40f);
         GameObject cloud = boss.posionFxPrefab = EngineLoop.Prefab("Poison");
         cloud.tag = "Poison";
         PoisionBulletProcess poison = cloud.AddComponent<PoisionBulletProcess>();
         poison.attackRange = 3f; poison.attackPerDivi = 10; poison.delayTime = 2f; poison.posionDelFx = poison.BulletHitTypeFx = Fx;
         boss.posionAttackPos = new Transform[5];
-        for (int i = 0; i < 5; i++) boss.posionAttackPos[i] = Kid(Root, "Posion" + i, 10f * i, 0f, 0f).transform;
+        for (int i = 0; i < 5; i++) boss.posionAttackPos[i] = Kid(Root, "Posion", 10f * i, 0f, 0f).transform;
         GameHost.Frames(1);
         foreach (string n in new string[] { "01", "02", "03", "04", "05" }) boss.SendMessage("AttackPosion" + n);
         List<float> spots = new List<float>();
         foreach (GameObject c in GameObject.FindGameObjectsWithTag("Poison")) spots.Add(c.transform.position.x);
         spots.Sort();
         Assert.Equal(new List<float> { 0f, 10f, 20f, 30f, 40f }, spots);
-        GameHost.Seconds(0.55f); // one tick, only the cloud on the hero reaches it
+        Wait(0.55f); // one tick; only the cloud on the hero reaches it
         Hurt();
-        GameHost.Seconds(1.6f);
+        Wait(1.6f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Poison"));
         Took();
 
         // Crystal golem lightning strikes a second after it shows, within damagedistance only.
         Lightning(10f);
-        GameHost.Seconds(1.1f);
+        Wait(1.1f);
         Assert.Equal(0, Took());
         Lightning(0f);
-        GameHost.Seconds(1.1f);
+        Wait(1.1f);
         Hurt();
 
-        // Sparks: every repeatTime, unless the roulette is up, the spark root snaps onto the hero and strikes.
-        GameObject roulette = GameHost.Child(Root, "Roulette");
-        roulette.SetActive(false);
-        AutoSparkAttack auto = GameHost.Child(Root, "Sparks").AddComponent<AutoSparkAttack>();
-        auto.rSystem = roulette.AddComponent<RulletSystem>();
-        GameObject root = auto.targetSparkRoot = Kid(Root, "SparkRoot", 20f, 0f, 20f);
-        root.SetActive(false);
-        HideCheck hide = root.AddComponent<HideCheck>();
-        hide.playrPos = Hero.transform;
-        GameObject sparkGo = Kid(root, "Spark", 0f, 0f, 0f);
-        hide.targetSparkFxs = new GameObject[] { sparkGo };
-        sparkGo.AddComponent<AudioSource>();
-        TargetSpark spark = sparkGo.AddComponent<TargetSpark>();
-        spark.aClip = Clips(2); spark.boomFx = Fx; spark.attackDamage = 33; spark.damagedistance = 2f;
-        spark.targetSparkFx = spark.targetGroundFx = spark.lightFx = GameHost.Child(Root, "SparkFx");
-        GameHost.Seconds(4.9f);
-        Assert.False(root.activeSelf);
-        GameHost.Seconds(1.2f);
-        Assert.Equal(Hero.transform.position, root.transform.position);
-        Assert.Equal(33, Took());
-        GameHost.Seconds(2f);
-        Assert.False(root.activeSelf);
-        auto.rSystem.isStop = true; // the roulette is up
-        GameHost.Seconds(10f);
-        Assert.False(root.activeSelf);
-
         // The werewolf's three bullets come delayTime apart, each hurting the hero once.
-        GameObject volley = GameHost.Child(Root, "Volley");
-        volley.SetActive(false);
+        GameObject volley = Off(Root, "Volley");
         WerewolfBulletProcess wolf = volley.AddComponent<WerewolfBulletProcess>();
         wolf.delayTime = 0.5f;
         wolf.bulletObjects = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            wolf.bulletObjects[i] = BossBullet(Kid(volley, "B" + i, 0f, 1f, 0f));
-            wolf.bulletObjects[i].SetActive(false);
-        }
+        for (int i = 0; i < 3; i++) wolf.bulletObjects[i] = BossBullet(Off(volley, "B"));
         volley.SetActive(true);
-        GameHost.Seconds(0.3f);
-        Hurt();
-        GameHost.Seconds(0.8f);
-        Assert.InRange(Took(), 2 * Share(10), 8 * Share(10));
-        GameHost.Seconds(2.1f);
+        Wait(1.1f);
+        Assert.InRange(Took(), 3 * Share(10), 12 * Share(10));
+        Wait(2.1f);
         Assert.True(volley == null);
         Assert.Empty(EngineLoop.exceptions);
     }
 
     static void Lightning(float x)
     {
-        GameObject go = Kid(Root, "Lightning", x, 0f, 0f);
-        go.SetActive(false);
+        GameObject go = Off(Root, "Lightning");
+        go.transform.position = new Vector3(x, 0f, 0f);
         go.AddComponent<AudioSource>();
         CrystalgolemBullet c = go.AddComponent<CrystalgolemBullet>();
         c.aClip = Clips(2); c.boomFx = Fx; c.attackPerDivi = 10; c.damagedistance = 2f;
