@@ -91,7 +91,7 @@ namespace UnityEngine
         internal static List<GameObject> SceneObjects()
         {
             List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in _objects) if (!go._destroyed) list.Add(go);
+            foreach (GameObject go in _objects) if (!go._destroyed && go.inScene) list.Add(go);
             return list;
         }
 
@@ -100,7 +100,7 @@ namespace UnityEngine
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             foreach (GameObject go in _objects)
             {
-                if (go._destroyed) continue;
+                if (go._destroyed || !go.inScene) continue;
                 foreach (Component c in go._components)
                     if (c is MonoBehaviour && !c._destroyed) list.Add((MonoBehaviour)c);
             }
