@@ -216,4 +216,76 @@ public class BossTests : BattleStage
         c.targetSparkFx = c.targetGroundFx = c.lightFx = GameHost.Child(go, "Light");
         go.SetActive(true);
     }
+
+    [Fact]
+    public void HomingMissilesFlyAtTheHeroAndHurtItOnContactOrBurstWhenTheirTimeIsUp()
+    {
+        Stage();
+        Wake();
+        Kid(Hero, "SkelBoom", 0f, 1f, 0f).tag = "SkelBoom"; // the skeleton missile's mark, here on the hero
+        Component guided = Missile(typeof(GuidedMissaile), 6f, 8f), skel = Missile(typeof(SkelMissaile), -6f, 8f);
+        Wait(2f);
+        Assert.InRange(Took(), 2 * 30, 2 * 36);
+        Assert.True(Burst(guided) && Burst(skel));
+        Wait(2f);
+        Assert.True(guided == null && skel == null);
+
+        // Too slow to reach their marks: the skeleton missile (now nearer another SkelBoom) bursts by itself after 3.5 s, the guided one after its stayTime.
+        Kid(Root, "SkelBoom", -30f, 1f, -20f).tag = "SkelBoom";
+        guided = Missile(typeof(GuidedMissaile), 30f, 2f);
+        skel = Missile(typeof(SkelMissaile), -30f, 2f);
+        Wait(3.4f);
+        Assert.False(Burst(guided) || Burst(skel));
+        Wait(0.2f);
+        Assert.True(Burst(skel) && !Burst(guided));
+        Wait(0.5f);
+        Assert.True(Burst(guided));
+        Assert.Equal(0, Took());
+        Assert.True(guided.transform.position.x < 25f && skel.transform.position.z < -4f); // each was flying at its own mark
+        Assert.Empty(EngineLoop.exceptions);
+    }
+
+    static Component Missile(System.Type type, float x, float speed)
+    {
+        GameObject go = Kid(Root, "Missile", x, 1f, 0f);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<BoxCollider>().isTrigger = true;
+        return Set(go.AddComponent(type), "velocity", speed, "attack", 30f, "fuseDelay", 0.2f, "misssleRootMod", go, "missaileMesh", GameHost.Child(go, "Mesh"), "boomFx", Off(go, "Boom"));
+    }
+
+    // The missile has burst: its mesh is hidden and its blast shown.
+    static bool Burst(Component m) { return m.transform.Find("Boom").gameObject.activeSelf && !m.transform.Find("Mesh").gameObject.activeSelf; }
+
+    [Fact]
+    public void SparksStrikeTheHeroEveryRepeatTimeWithinReachUnlessTheRouletteIsUp()
+    {
+        Stage();
+        Wake();
+        AutoSparkAttack auto = GameHost.Child(Root, "Sparks").AddComponent<AutoSparkAttack>();
+        auto.rSystem = Off(Root, "Roulette").AddComponent<RulletSystem>();
+        auto.repeatTime = 4f;
+        GameObject root = auto.targetSparkRoot = Off(Root, "SparkRoot"), sparkGo = GameHost.Child(root, "Spark");
+        HideCheck hide = root.AddComponent<HideCheck>();
+        hide.playrPos = Hero.transform;
+        hide.targetSparkFxs = new GameObject[] { sparkGo };
+        sparkGo.AddComponent<AudioSource>();
+        TargetSpark spark = sparkGo.AddComponent<TargetSpark>();
+        spark.aClip = Clips(2); spark.boomFx = Fx; spark.attackDamage = 33; spark.damagedistance = 2f;
+        spark.targetSparkFx = spark.targetGroundFx = spark.lightFx = GameHost.Child(Root, "SparkFx");
+        HeroAt(5f, 5f);
+        Wait(4.8f);
+        Assert.False(root.activeSelf);
+        Wait(1.4f); // shown at 5 s on the hero, struck a second later
+        Assert.Equal(Hero.transform.position, root.transform.position);
+        Assert.Equal(33, Took());
+        Wait(2.9f); // hidden at 8 s, shown again at 9 s; the hero steps out of reach before the strike
+        Assert.True(root.activeSelf);
+        HeroAt(0f, 0f);
+        Wait(1f);
+        Assert.Equal(0, Took());
+        auto.rSystem.isStop = true; // the roulette is up
+        Wait(4f);
+        Assert.False(root.activeSelf);
+        Assert.Empty(EngineLoop.exceptions);
+    }
 }

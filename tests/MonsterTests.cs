@@ -1,4 +1,5 @@
 // Monsters of the battle stages (issue 8). BattleStage, the scene they live in, is shared with BossTests and TrapTests.
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -265,7 +266,7 @@ public class MonsterTests : BattleStage
     }
 
     [Fact]
-    public void AnArcherShootsTheHeroInRange()
+    public void AnArcherAndABowShootTheHeroInRange()
     {
         Stage();
         Wake();
@@ -274,6 +275,23 @@ public class MonsterTests : BattleStage
         archer.SendMessage("ShootArrow"); // the clip's shot event
         Wait(1f);
         Assert.InRange(Took(), Share(10), 3 * Share(10));
+
+        // A bow's own arrow (ArrowShoot) hurts the hero and is parked back on the bow; one that misses is called back after 10 units.
+        GameObject bow = Kid(Root, "Bow", 0f, 0f, -6f), shaft = Off(bow, "Arrow");
+        shaft.AddComponent<SphereCollider>().isTrigger = true;
+        ArrowShoot arrow = shaft.AddComponent<ArrowShoot>();
+        arrow.enemyPos = bow.transform; arrow.attack = 20; arrow.boomFx = Fx; arrow.xPosition = 0.3f;
+        arrow.ShootArrow();
+        Assert.True(arrow.transform.parent == null && RunUntil(delegate { return !shaft.activeSelf; }, 2f));
+        Assert.InRange(Took(), 20, 24);
+        Assert.Same(bow.transform, arrow.transform.parent);
+        Assert.Equal(new Vector3(0.3f, 0.5f, 0f), arrow.transform.localPosition);
+        bow.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        arrow.ShootArrow();
+        Assert.True(RunUntil(delegate { return !shaft.activeSelf; }, 3f));
+        Assert.Same(bow.transform, arrow.transform.parent);
+        Assert.Equal(0, Took());
+        Assert.Empty(EngineLoop.exceptions);
     }
 
     [Fact]
@@ -386,5 +404,40 @@ public class MonsterTests : BattleStage
         ai.SendMessage("PlayerSightProcessAttack");
         Assert.True(golem.health < life);
         Assert.Equal(0, Took());
+    }
+
+    [Fact]
+    public void TheHerosSightHitsTheLiveMonstersInsideItAndForgetsThoseGoneOrOut()
+    {
+        GameHost.NewEngine();
+        GameObject eye = new GameObject("Sight");
+        BoxCollider box = eye.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(4f, 2f, 4f);
+        EnemySight sight = eye.AddComponent<EnemySight>();
+        GameObject a = Barrel(1f), b = Barrel(-1f), broken = Barrel(0.5f), far = Barrel(10f);
+        broken.GetComponent<EnemyDieCheck>().isEnemyDie = true;
+        GameHost.Frames(1);
+        Assert.Equal(new List<GameObject> { a, b }, sight.monsterList);
+
+        Object.Destroy(b);
+        GameHost.Frames(1);
+        sight.SightProcess();
+        Assert.Equal(new List<GameObject> { a }, sight.monsterList);
+        Assert.True(a.GetComponent<EnemyDieCheck>().isEnemyDie);
+        Assert.False(far.GetComponent<EnemyDieCheck>().isEnemyDie);
+        a.transform.position = new Vector3(10f, 0f, 0f);
+        GameHost.Frames(1);
+        Assert.Empty(sight.monsterList);
+        Assert.Empty(EngineLoop.exceptions);
+    }
+
+    static GameObject Barrel(float x)
+    {
+        GameObject go = new GameObject("Barrel");
+        go.tag = "Monster";
+        go.transform.position = new Vector3(x, 0f, 0f);
+        go.AddComponent<BoxCollider>(); go.AddComponent<EnemyDieCheck>(); go.AddComponent<Animation>(); go.AddComponent<BarralBreak>();
+        return go;
     }
 }

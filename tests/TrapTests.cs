@@ -93,7 +93,7 @@ public class TrapTests : BattleStage
     }
 
     [Fact]
-    public void TrainsRunAtTheHeroWhileItIsNearTheTrackAndHootWithinTenUnits()
+    public void TrainsRunAtTheHeroWhileItIsNearTheTrackAndHootWithinTenUnitsAndTheBellRingsOnce()
     {
         Stage();
         Wake();
@@ -102,8 +102,12 @@ public class TrapTests : BattleStage
         track.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
         track.attackDistance = 10f; track.spawnTime = 1.5f; track.trainPrefab = Bolt();
         track.trainPrefab.AddComponent<TrapTrainAni>();
+        track.gameObject.AddComponent<AudioSource>();
+        TargetSound bell = track.gameObject.AddComponent<TargetSound>(); // the crossing bell rings once, when the hero first comes near
+        bell.soundDistance = 10f; bell.aClip = new AudioClip("bell");
         Wait(3f);
         Assert.Null(Object.FindObjectOfType<TrapTrainAni>());
+        Assert.Null(bell.GetComponent<AudioSource>().played);
         HeroAt(0f, 12f);
         Assert.True(RunUntil(delegate { return Object.FindObjectOfType<TrapTrainAni>() != null; }, 1.6f));
         TrapTrainAni train = Object.FindObjectOfType<TrapTrainAni>();
@@ -112,6 +116,11 @@ public class TrapTests : BattleStage
         Wait(1f);
         Hurt();
         Assert.True(train == null);
+        HeroAt(0f, 0f);
+        GameHost.Frames(1);
+        HeroAt(0f, 12f);
+        GameHost.Frames(1);
+        Assert.Equal(new AudioClip[] { bell.aClip }, bell.GetComponent<AudioSource>().played);
     }
 
     [Fact]
@@ -136,11 +145,15 @@ public class TrapTests : BattleStage
         HeroAt(0f, 0f);
         Object.Destroy(zone);
 
-        // A rolling stone hits the hero, another one ends at a StoneWall.
+        // A rolling stone hits the hero, another one ends at a StoneWall; spinning stones (ShootRotation) turn 1000 x RotationSpeed degrees a second about their set axis.
         Roller(0f, 5f, 180f);
         Roller(10f, 0f, 90f);
         Zone(14f, 0f, 0f, 1f).tag = "StoneWall";
+        string[] axes = { "isRotationX", "isRotationY", "isRotationZ" };
+        Transform[] spin = new Transform[3];
+        for (int i = 0; i < 3; i++) spin[i] = Set(Kid(Root, "Spin", 0f, 0f, 30f).AddComponent<ShootRotation>(), axes[i], true, "RotationSpeed", 0.09f).transform;
         Wait(1.5f);
+        for (int i = 0; i < 3; i++) Assert.True(Quaternion.Angle(spin[i].rotation, Quaternion.Euler(i == 0 ? 135f : 0f, i == 1 ? 135f : 0f, i == 2 ? 135f : 0f)) < 1f);
         Assert.InRange(Took(), 30, 36);
         Assert.Null(Object.FindObjectOfType<StoneShooter>());
 
