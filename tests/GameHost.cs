@@ -101,6 +101,14 @@ public static class GameHost
         EngineLoop.Run(seconds, 0.02f);
     }
 
+    /// <summary>A billing store not yet set up: the stand-in's store and IAPManager's static controller cleared.</summary>
+    public static void ResetBilling()
+    {
+        UnityEngine.Purchasing.StandardPurchasingModule.TestReset();
+        foreach (string field in new string[] { "m_StoreController", "m_StoreExtensionProvider" })
+            typeof(IAPManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
     /// <summary>Starts the game server stand-in once for the test run and points http_proxy at it.</summary>
     public static void ServerUp()
     {

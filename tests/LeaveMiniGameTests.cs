@@ -216,9 +216,7 @@ public class LeaveMiniGameTests
     public void TheNoAdsPurchaseIsSavedAndTheNextMiniGameIsLeftWithoutAnAd()
     {
         PlayerData data = NewPlayer(1, 1, 0);
-        StandardPurchasingModule.TestReset();
-        foreach (string field in new string[] { "m_StoreController", "m_StoreExtensionProvider" })
-            typeof(IAPManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameHost.ResetBilling();
         GameObject village = GameHost.SceneRoot("Village");
         PlayerInfo info = GameHost.Child(village, "PlayerInfo").AddComponent<PlayerInfo>();
         foreach (FieldInfo f in typeof(PlayerInfo).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))

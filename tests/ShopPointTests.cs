@@ -22,9 +22,7 @@ public class ShopPointTests
     void PointShop()
     {
         GameHost.NewEngine();
-        StandardPurchasingModule.TestReset();
-        typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        typeof(IAPManager).GetField("m_StoreExtensionProvider", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        GameHost.ResetBilling();
         _data = GameHost.NewGame();
         GameObject root = GameHost.SceneRoot("Village");
         GameObject hud = GameHost.Child(root, "Hud");
