@@ -100,7 +100,9 @@ public class AdManager : MonoBehaviour {
 	public void ShowInterstitialAd()
 	{
 
-		if(!interstitialAd.IsLoaded()) 
+		// With no ad requested at Start (ads bought, or no network then), the game saves and leaves
+		// at once, as it does when the ad has not loaded.
+		if(interstitialAd == null || !interstitialAd.IsLoaded()) 
 		{
 			DataManager.Save();
     		SceneManager.LoadScene(1);

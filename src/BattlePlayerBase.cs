@@ -77,10 +77,15 @@ public class BattlePlayerBase : MonoBehaviour
         _defenceSprite = GameObject.Find("CoolImage").GetComponent<Image>();
         
         // Combos sit on higher layers than the move animations, and the guard hit on a higher
-        // layer still, so a higher layer overrides a lower one while it plays.
+        // layer still, so a higher layer overrides a lower one while it plays. The four combos that
+        // hold the hero still play once, so running is allowed again when one ends.
         _ani.wrapMode = WrapMode.ClampForever;
         _ani["Idle"].wrapMode = WrapMode.Loop;
         _ani["Run"].wrapMode = WrapMode.Loop;
+        _ani["ComboA"].wrapMode = WrapMode.Once;
+        _ani["ComboB"].wrapMode = WrapMode.Once;
+        _ani["ComboC"].wrapMode = WrapMode.Once;
+        _ani["ComboD"].wrapMode = WrapMode.Once;
         _ani["ComboA"].layer = 3;
         _ani["ComboB"].layer = 3;
         _ani["ComboC"].layer = 3;
@@ -206,7 +211,7 @@ public class BattlePlayerBase : MonoBehaviour
                         // A factor of deltaTime * 200 is at least 1 at frame rates of 200 or
                         // lower, and Slerp clamps it, so the turn is in effect instant.
                         this.transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 200);
-                        this.transform.Rotate(0, this.transform.rotation.y, 0);
+                        this.transform.Rotate(0, 0, 0);
                     }
                 }
                 else

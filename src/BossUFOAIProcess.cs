@@ -436,6 +436,9 @@ public class BossUFOAIProcess : MonoBehaviour {
 
     void WaitOff()
     {
+        // The wait queued WaitOff once a frame; the first to fire cancels the rest, so they cannot
+        // turn isTurn back on after TurnOff.
+        CancelInvoke("WaitOff");
         isWait = false;
         isTurn = true;
         isChase = false;
@@ -532,13 +535,14 @@ public class BossUFOAIProcess : MonoBehaviour {
 
     /// <summary>
     /// Switches the target to the closest object with the given tag within 100 units. If none is
-    /// found, the .transform access throws.
+    /// found, the target stays as it was.
     /// </summary>
     public void TargetChange(string tarName)
     {
-        if (playerPos != null)
+        GameObject closest = FindClosestEnemy(0, 100, tarName);
+        if (playerPos != null && closest != null)
         {
-            playerPos = (FindClosestEnemy(0, 100, tarName)).transform;
+            playerPos = closest.transform;
         }
         else if (playerPos == null)
         {

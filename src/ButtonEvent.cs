@@ -194,16 +194,19 @@ public class ButtonEvent : MonoBehaviour
         else if (rankBoard.transform.GetComponent<RankBorad>().isRank && istalk == true)
         {
 
-            // With no connection the hub view is put back and a warning is shown. Without this
-            // return the player would be left with the talk camera and no controls.
+            // With no connection the hub view, the stats and the talk button are put back and a
+            // warning is shown. Without this return the player would be left with the talk camera
+            // and no controls.
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
+                istalk = false;
                 secontCamera.SetActive(false);
                 firstCameraRoot.SetActive(true);
                 playerRoot.SetActive(true);
                 callButton.SetActive(true);
+                button.SetActive(true);
                 joystick.SetActive(true);
-                playeStats.SetActive(true);
+                playerstats.SetActive(true);
                 networkWorkWorning.SetActive(true);
                 return;
             }

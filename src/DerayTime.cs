@@ -13,9 +13,10 @@ public class DerayTime : MonoBehaviour
     public Transform _skillTagetShootPos;
 
     /// <summary>
-    /// Start runs only once. Later resets rely on the end of CheckIfAlive to reattach the targets.
+    /// Awake runs only once, before the first OnEnable. Later resets rely on the end of
+    /// CheckIfAlive to reattach the targets.
     /// </summary>
-    void Start()
+    void Awake()
     {
         _skillTagetPos.parent = _playerPos;
         _skillTagetShootPos.parent = _playerPos;

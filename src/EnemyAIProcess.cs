@@ -218,13 +218,13 @@ public class EnemyAIProcess : MonoBehaviour
 
     /// <summary>
     /// Only when a target is already set does this search within 100 units for the nearest object
-    /// tagged tarName. If none is found, FindClosestEnemy returns null, and reading .transform on
-    /// null throws.
+    /// tagged tarName. If none is found, the target stays as it was.
     /// </summary>
     public void TargetChange(string tarName)
     {
-        if (playerPos != null)
-            playerPos = FindClosestEnemy(0, 100, tarName).transform;
+        GameObject closest = FindClosestEnemy(0, 100, tarName);
+        if (playerPos != null && closest != null)
+            playerPos = closest.transform;
         else if (playerPos == null)
             playerPos = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
     }

@@ -32,6 +32,7 @@ public class EnemySight : MonoBehaviour {
 			if(monsterList[i].gameObject == null)
 			{
 				monsterList.RemoveAt(i);
+				i--;
 			}
 		}
 

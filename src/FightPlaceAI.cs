@@ -138,8 +138,8 @@ public class FightPlaceAI : MonoBehaviour {
 			}
 		}
 
-		// While Hit plays, the fighter is pushed backwards 0.7 units per second.
-		if(GetComponent<Animation>().IsPlaying("Hit"))
+		// While Hit plays and knockback is on, the fighter is pushed backwards 0.7 units per second.
+		if(GetComponent<Animation>().IsPlaying("Hit") && isMKnockback)
 		{
 			MKnockBack(-0.7f);
 		}
@@ -310,14 +310,15 @@ public class FightPlaceAI : MonoBehaviour {
 	{
 		isMKnockback = false;
 		
-		// Disables the CharacterController; Move calls made after this have no effect until it is
-		// re-enabled.
+		// Disables the CharacterController; Move calls made after this have no effect until
+		// knockBackON re-enables it.
 		controller.enabled = false;
 	}
 	
 	public void knockBackON()
 	{
 		isMKnockback = true;
+		controller.enabled = true;
 	}
 
 	public void EnemyHudView(int damage)

@@ -171,7 +171,7 @@ public class FightPlaceEvent : MonoBehaviour {
 					isCount = true;
 				}
 				// WinGame is started each frame until isWin is set half a second later, so several
-				// coroutines may open the window.
+				// coroutines may open the window; the window's buttons stop the ones still waiting.
 				StartCoroutine(WinGame());
 			}
 		}
@@ -414,6 +414,7 @@ public class FightPlaceEvent : MonoBehaviour {
 
 	public void ContinueButton()
 	{
+		StopAllCoroutines();
 		winWindow.SetActive(false);
 		StartCoroutine(NextBattle());
 	}
@@ -427,6 +428,7 @@ public class FightPlaceEvent : MonoBehaviour {
 		pData.crystal = pData.crystal + totalCrystal;
 		totalAmethyst = 0;
 		totalCrystal = 0;
+		StopAllCoroutines();
 		winWindow.SetActive(false);
 		StartCoroutine(SpawnMonster());
 	}
@@ -445,6 +447,7 @@ public class FightPlaceEvent : MonoBehaviour {
 		winCount = 0;
 		totalAmethyst = 0;
 		totalCrystal = 0;
+		StopAllCoroutines();
 		loseWindow.SetActive(false);
 		StartCoroutine(SpawnMonster());
 	}

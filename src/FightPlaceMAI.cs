@@ -135,9 +135,9 @@ public class FightPlaceMAI : MonoBehaviour
             isDemege = false;
         }
 
-        // While Hit plays, the monster slides backward along its own facing at 0.7 units per
-        // second.
-        if (GetComponent<Animation>().IsPlaying("Hit"))
+        // While Hit plays and knockback is on, the monster slides backward along its own facing
+        // at 0.7 units per second.
+        if (GetComponent<Animation>().IsPlaying("Hit") && isMKnockback)
         {
 
             MKnockBack(-0.7f);
@@ -373,14 +373,14 @@ public class FightPlaceMAI : MonoBehaviour
     public void knockBackOff()
     {
 
-        // The controller stays disabled until something enables it again; knockBackON only sets
-        // the flag.
+        // The controller stays disabled until knockBackON enables it again.
         isMKnockback = false;
         controller.enabled = false;
     }
     public void knockBackON()
     {
         isMKnockback = true;
+        controller.enabled = true;
     }
     /// <summary>
     /// 몬스터가 입은 피해 보기

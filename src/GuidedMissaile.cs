@@ -47,18 +47,18 @@ public class GuidedMissaile : MonoBehaviour
     void Update()
     {
         boomTime += Time.deltaTime;
-        // No steering and no timeout check until Fire has picked a target, even though boomTime
-        // counts from spawn.
+        // The timeout counts from spawn, with or without a target; no steering until Fire has
+        // picked a target that still exists.
+        if (isBoom == false && boomTime >= stayTime)
+        {
+            BoomSelf();
+        }
+
         if (target == null || missileRoot == null) return;
         missileRoot.velocity = transform.forward * (Time.deltaTime + velocity);
         Quaternion rocketTargetRotation = Quaternion.LookRotation(target.position - transform.position);
         // turn is the most degrees turned per frame, so the turn rate follows the frame rate.
         missileRoot.MoveRotation(Quaternion.RotateTowards(transform.rotation, rocketTargetRotation, turn));
-
-        if (isBoom == false && boomTime >= stayTime)
-        {
-            BoomSelf();
-        }
     }
 
     IEnumerator Fire()
@@ -99,7 +99,7 @@ public class GuidedMissaile : MonoBehaviour
             AudioSource.PlayClipAtPoint(boomB, transform.position);
             boomFx.SetActive(true);
 
-            _player.transform.SendMessage("PlayerDamage", demage);
+            Other.transform.SendMessage("PlayerDamage", demage);
 
             transform.GetComponent<Collider>().GetComponent<BoxCollider>().enabled = false;
 

@@ -377,10 +377,10 @@ public class LongEnemyAIProcess : MonoBehaviour {
     }
 
     public void TargetChange(string tarName) {
-        if (playerPos != null) {
-            // Expects an object tagged tarName within 100 units, because FindClosestEnemy returns
-            // null otherwise.
-            playerPos = FindClosestEnemy(0, 100, tarName).transform;
+        GameObject closest = FindClosestEnemy(0, 100, tarName);
+        if (playerPos != null && closest != null) {
+            // With no object tagged tarName within 100 units the target stays as it was.
+            playerPos = closest.transform;
         }else if(playerPos == null){
             playerPos = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
         }

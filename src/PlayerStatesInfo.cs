@@ -76,6 +76,7 @@ public class PlayerStatesInfo : MonoBehaviour
         stuffWindow.SetActive(false);
         antiquesWindow.SetActive(false);
         shopWindow.SetActive(false);
+        isstate = isstuff = isantiques = isShop = false;
     }
     public void StateOnoff()
     {
@@ -97,6 +98,7 @@ public class PlayerStatesInfo : MonoBehaviour
         antiquesWindow.SetActive(false);
         magicmonWindow.SetActive(false);
         shopWindow.SetActive(false);
+        isstuff = isantiques = ismagicmon = isShop = false;
     }
 
     public void StuffOnoff()
@@ -118,6 +120,7 @@ public class PlayerStatesInfo : MonoBehaviour
         antiquesWindow.SetActive(false);
         magicmonWindow.SetActive(false);
         shopWindow.SetActive(false);
+        isstate = isantiques = ismagicmon = isShop = false;
     }
 
     public void AntiquesOnoff()
@@ -139,6 +142,7 @@ public class PlayerStatesInfo : MonoBehaviour
         stuffWindow.SetActive(false);
         magicmonWindow.SetActive(false);
         shopWindow.SetActive(false);
+        isstate = isstuff = ismagicmon = isShop = false;
     }
 
     public void ShopOnoff()
@@ -159,6 +163,7 @@ public class PlayerStatesInfo : MonoBehaviour
         statsWindow.SetActive(false);
         stuffWindow.SetActive(false);
         magicmonWindow.SetActive(false);
+        isantiques = isstate = isstuff = ismagicmon = false;
 
 
     }

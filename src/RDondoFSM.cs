@@ -63,8 +63,8 @@ public class RDondoFSM : FSMBase
             fx.SetActive(true);
         }
 
-        // A new RushDonDon coroutine starts every frame while isSpeed stays true, and only clears
-        // 0.9 seconds later.
+        // A new RushDonDon coroutine starts every frame while isSpeed stays true, each taking one
+        // 9-speed step, until the first one clears it 0.9 seconds later.
         if (isSpeed)
         {
             StartCoroutine(RushDonDon());
@@ -181,7 +181,8 @@ public class RDondoFSM : FSMBase
 
     /// <summary>
     /// Speed boost: doubles the animation speed and takes a single 9-speed step, then after 0.9
-    /// seconds goes back to Run at normal speed.
+    /// seconds goes back to Run at normal speed. Only the first one to end does that; the ones
+    /// started in later frames of the same boost find isSpeed cleared and leave the state alone.
     /// </summary>
     IEnumerator RushDonDon()
     {
@@ -190,8 +191,11 @@ public class RDondoFSM : FSMBase
         aa.speed = 2f;
         MoveUtill.MoveFrame02(_cc, wayPoint, 9f, turnSpeed);
         yield return new WaitForSeconds(0.9f);
-        isSpeed = false;
-        aa.speed = 1f;
-        SetState(CharacterState.Run);
+        if (isSpeed)
+        {
+            isSpeed = false;
+            aa.speed = 1f;
+            SetState(CharacterState.Run);
+        }
     }
 }

@@ -76,6 +76,8 @@ public class Ranking : MonoBehaviour
     IEnumerator RankingProcess()
     {
         //동시에 로딩창 켜두기 오프하기
+        // A warning left from an earlier failed fetch is cleared; it shows again only if this one fails.
+        warningText.SetActive(false);
         WWWForm insertData = new WWWForm();
         insertData.AddField("name", playerData.playerName);
         insertData.AddField("value", playerData.gold);
@@ -99,11 +101,12 @@ public class Ranking : MonoBehaviour
 
             InitItem();
         }
-        // The loading text clears only once the list download is complete, even after a failed
-        // request.
+        // The loading text clears and the player's own panel shows again only once the list
+        // download is complete, even after a failed request.
         if (rankdata.progress >= 1)
         {
             loadingText.SetActive(false);
+            playerInfo.SetActive(true);
         }
         // The one-second wait lets the layout build the new rows before the scrollbar is pushed to
         // its end value of 1.

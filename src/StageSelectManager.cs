@@ -34,8 +34,8 @@ public class StageSelectManager : MonoBehaviour
     public Sprite[] skillMonImage;
 
     /// <summary>
-    /// These flags stop one companion from filling both slots. They live only as long as this
-    /// screen, and ResetButton clears them.
+    /// These flags stop one companion from filling both slots. SkillMonIni sets them from the saved
+    /// slots when the screen opens, and ResetButton clears them.
     /// </summary>
     bool isHealing;
     bool isFire;
@@ -94,6 +94,14 @@ public class StageSelectManager : MonoBehaviour
         }
         else if (isSkill02Lock)
         {
+            // The flags are rebuilt from the saved slots, so a companion already in one slot
+            // cannot fill the other.
+            isHealing = _pData.skill01Number == 1 || _pData.skill02Number == 1;
+            isFire = _pData.skill01Number == 2 || _pData.skill02Number == 2;
+            isThender = _pData.skill01Number == 3 || _pData.skill02Number == 3;
+            isWind = _pData.skill01Number == 4 || _pData.skill02Number == 4;
+            isEarth = _pData.skill01Number == 5 || _pData.skill02Number == 5;
+            isIce = _pData.skill01Number == 6 || _pData.skill02Number == 6;
             // Slot 2 was locked before but is now usable. It opens empty, and healing is flagged
             // as taken so it cannot fill both slots.
             if (_pData.skill02Number == -1)

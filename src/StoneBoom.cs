@@ -93,6 +93,8 @@ public class StoneBoom : MonoBehaviour {
             boomFx.SetActive(true);
             boomMesh.SetActive(false);
             _player.transform.SendMessage("PlayerDamage", thisAttack);
+            // As in SelfBoom, the collider is shut so the same stone cannot hit twice.
+            transform.GetComponent<Collider>().GetComponent<BoxCollider>().enabled = false;
             Destroy(boomRoot, 2f);
             boomRoot = null;
         }

@@ -92,11 +92,16 @@ public class TitleEvent : MonoBehaviour
         yield return send;
         if (send.error == null)
             {
+                // The name logged in with, or recorded again below, is kept for the next start.
+                _playerData.start_Id = 1;
+                _playerData.playerName = name;
+                DataManager.Save();
+
                 //로그인에 실패한다면
                 if (send.text == "Inconnect login or password")
                 {
                     _men = "Inconnect login";
-                    StartCoroutine(RecordProcessAgain(_playerData.playerName));
+                    StartCoroutine(RecordProcessAgain(name));
                     islogin = false;
                 }
                 //로그인에 성공한다면

@@ -66,10 +66,14 @@ public class VillagePlayerBase : MonoBehaviour {
 		
 		// Idle and Run play once and are restarted from Control each frame. The combos on layer 3
 		// and DHit on layer 4 play above them, so playing Run with StopSameLayer never cuts an
-		// attack.
+		// attack. The combos play once too, so running is allowed again when one ends.
 		_ani.wrapMode = WrapMode.Loop;
 		_ani["Idle"].wrapMode = WrapMode.Once;
 		_ani["Run"].wrapMode = WrapMode.Once;
+		_ani["ComboA"].wrapMode = WrapMode.Once;
+		_ani["ComboB"].wrapMode = WrapMode.Once;
+		_ani["ComboC"].wrapMode = WrapMode.Once;
+		_ani["ComboD"].wrapMode = WrapMode.Once;
 		
 		_ani["ComboA"].layer = 3;
 		_ani["ComboB"].layer = 3;

@@ -271,6 +271,14 @@ public class BattleTests
         Assert.True(near.isUpper);
         Assert.True(near.maxHealth - near.health > hit);
         Assert.Equal(far.maxHealth, far.health);
+
+        // Once the combo has played, the stick moves the hero again.
+        GameHost.Seconds(1.5f);
+        float x = _hero.transform.position.x;
+        CFInput.SetAxis("Horizontal", -1f);
+        GameHost.Seconds(0.5f);
+        CFInput.ResetAxes();
+        Assert.True(_hero.transform.position.x < x - 1f);
         Assert.Empty(EngineLoop.exceptions);
     }
 
@@ -684,6 +692,7 @@ public class BattleTests
         delay._skillTagetPos = target;
         delay._skillTagetShootPos = shoot;
         Wake();
+        Assert.Null(target.parent);
         GameHost.Seconds(2.1f);
         Assert.False(effect.activeSelf);
 

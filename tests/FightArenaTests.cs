@@ -167,15 +167,15 @@ public class FightArenaTests
     }
 
     /// Frames, with the attack clips' events, until the win or the lose window opens; then a second more,
-    /// as a player reads the window.
-    void Fight()
+    /// as a player reads the window, or the time given.
+    void Fight(float read = 1f)
     {
         for (int i = 0; i < 10000 && !_ev.winWindow.activeSelf && !_ev.loseWindow.activeSelf; i++)
         {
             GameHost.Frames(1);
             foreach (Swing s in _swings) s.Frame();
         }
-        GameHost.Seconds(1f);
+        GameHost.Seconds(read);
     }
 
     static FightBoom[] Mines()
@@ -256,11 +256,14 @@ public class FightArenaTests
         Random.InitState(13);
         OpenArena(25, 10, 10);
         _ev.StartButton();
-        Fight();
+        Fight(0f);
         Assert.True(_ev.winWindow.activeSelf, "the first fight was lost");
+        // Continue, then Restart, pressed as soon as the window opens: nothing of the last fight
+        // reopens it.
         _ev.ContinueButton();
         GameHost.Seconds(0.3f);
-        Fight();
+        Assert.False(_ev.winWindow.activeSelf || _ev.isWin);
+        Fight(0f);
 
         Assert.True(_ev.loseWindow.activeSelf, "the second fight was won");
         Assert.False(_ev.winWindow.activeSelf);
@@ -270,7 +273,8 @@ public class FightArenaTests
 
         _ev.ReStartButton();
         Assert.False(_ev.loseWindow.activeSelf);
-        GameHost.Seconds(0.3f);
+        GameHost.Seconds(0.6f);
+        Assert.False(_ev.loseWindow.activeSelf || _ev.isLose);
         Assert.True(_ev.descriptionWindow.activeSelf);
         Assert.Equal(_ev.maxHp, _ev.playerHp);
         Assert.Equal(_ev.playerPos.position, _ev.player.transform.position);

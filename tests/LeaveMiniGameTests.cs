@@ -177,16 +177,18 @@ public class LeaveMiniGameTests
     [Fact]
     public void EveryEndButtonTakesEachWayOut()
     {
-        // ways: 0 ads bought, 1 offline, 2 online (the race online is the test above).
+        // ways: 0 ads bought, 1 offline, 2 online (the race online is the test above), 3 offline at
+        // the start and online at the end, so no ad was asked for.
         for (int k = 0; k < 4; k++)
         {
-            for (int way = 0; way < 3; way++)
+            for (int way = 0; way < 4; way++)
             {
                 if (k == 0 && way == 2) continue;
                 PlayerData data = NewPlayer(2, 1, way == 0 ? 1 : 0);
-                if (way == 1) Application.internetReachability = NetworkReachability.NotReachable;
+                if (way == 1 || way == 3) Application.internetReachability = NetworkReachability.NotReachable;
                 Action end = Open(k, data);
                 Assert.Equal(way == 2 ? 1 : 0, AdServiceLog.interstitialLoads);
+                if (way == 3) Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
                 end();
                 Assert.Equal(way == 2 ? 1 : 0, AdServiceLog.interstitialShows);

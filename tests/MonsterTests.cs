@@ -404,6 +404,10 @@ public class MonsterTests : BattleStage
         ai.SendMessage("PlayerSightProcessAttack");
         Assert.True(golem.health < life);
         Assert.Equal(0, Took());
+        // Turned toward the hero while it is over 100 units away, the wolf keeps the golem.
+        HeroAt(0f, -150f);
+        ai.SendMessage("TargetChange", "Player");
+        Assert.Empty(EngineLoop.exceptions);
     }
 
     [Fact]

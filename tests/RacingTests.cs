@@ -386,6 +386,11 @@ public class RacingTests
         Assert.True(red.position.z - z > 0.96f * 8.25f);
         Assert.False(_racers[Red].isSpeed);
         Assert.Equal(1f, _racers[Red].aa.speed);
+        // The boost ends once: a racer stopped right after it stays stopped.
+        _racers[Red].SetState(CharacterState.Idle);
+        GameHost.Seconds(0.9f);
+        Assert.Equal(CharacterState.Idle, _racers[Red].state);
+        _racers[Red].SetState(CharacterState.Run);
         z = red.position.z;
         GameHost.Seconds(1f);
         Assert.True(red.position.z - z < 8f && red.position.z > z);

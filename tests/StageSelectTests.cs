@@ -115,6 +115,12 @@ public class StageSelectTests
         _select.SkillIceMonButton();
         _select.SkillFireMonButton();
         AssertSlots(6, 2);
+
+        // Opened again with ice saved in slot 1 and slot 2 empty: ice cannot fill slot 2 as well.
+        _data.skill02Number = 0;
+        OpenStageSelect();
+        _select.SkillIceMonButton();
+        AssertSlots(6, 0);
         Assert.Empty(EngineLoop.exceptions);
     }
 

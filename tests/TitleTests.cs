@@ -135,6 +135,28 @@ public class TitleTests
     }
 
     [Fact]
+    public void LoginWithAnUnknownTypedNameRecordsAndKeepsThatName()
+    {
+        GameHost.NewEngine();
+        GameHost.ServerUp();
+        OpenTitle();
+        string name = "Typed" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        _title.nameText.text = name;
+        GameHost.Frames(1);
+
+        _title.ButtonLogin();
+        GameHost.Frames(3);
+
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(name, _data.playerName);
+        Assert.Equal(1, _data.start_Id);
+        Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(name)), PlayerPrefs.GetString("pName"));
+        WWWForm form = new WWWForm();
+        form.AddField("name", name);
+        Assert.Equal("login alerdy exists", new WWW("http://game-server.example/record.php", form).text);
+    }
+
+    [Fact]
     public void LanguageButtonsFillTheTitleTextsAndKeepTheChoice()
     {
         GameHost.NewEngine();

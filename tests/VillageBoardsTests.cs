@@ -566,6 +566,7 @@ public class VillageBoardsTests
 
         Assert.True(_rank.gameObject.activeSelf);
         Assert.False(_rank.loadingText.activeSelf);
+        Assert.True(_rank.playerInfo.activeSelf);
         Assert.False(_rank.warningText.activeSelf);
         Assert.Equal(_rank.ranker.Length / 3, RowCount);
         int rival = RowOf("Rival" + id), me = RowOf("Me" + id), rookie = RowOf("Rookie" + id);

@@ -243,6 +243,17 @@ public class VillageTests
         Assert.Equal(stood, _player.transform.position);
         Near(Vector3.right, _player.transform.forward);
         Assert.Equal("Idle", LastClip());
+
+        // An attack plays a combo; once it has played, the stick moves the hero again.
+        Animation anim = _player.GetComponent<Animation>();
+        _hero._buttonNum = 1;
+        for (int i = 0; i < 100 && !anim.IsPlaying("ComboA"); i++) GameHost.Frames(1);
+        _hero._buttonNum = 0;
+        Assert.True(anim.IsPlaying("ComboA"));
+        GameHost.Seconds(1.5f);
+        CFInput.SetAxis("Vertical", 1f);
+        GameHost.Seconds(0.5f);
+        Assert.True(_player.transform.position.z > stood.z + 1f);
         Assert.Empty(EngineLoop.exceptions);
     }
 
@@ -445,6 +456,8 @@ public class VillageTests
         Assert.True(_ev.networkWorkWorning.activeSelf);
         Assert.False(_ev.rankingWindow.activeSelf || _ev.secontCamera.activeSelf);
         Assert.True(_joystick.activeSelf && _firstCam.activeSelf && _playerRoot.activeSelf && _stats.activeSelf && _ev.callButton.activeSelf);
+        Assert.True(_ev.button.activeSelf);
+        Assert.False(_ev.istalk);
         Assert.Empty(EngineLoop.exceptions);
     }
 
@@ -601,10 +614,11 @@ public class VillageTests
         OpenVillage();
         GameObject[] windows = { _menu.statsWindow, _menu.stuffWindow, _menu.antiquesWindow, _menu.magicmonWindow, _menu.shopWindow };
         System.Action[] press = { _menu.StateOnoff, _menu.StuffOnoff, _menu.AntiquesOnoff, _menu.MagicmonOnoff, _menu.ShopOnoff };
-        for (int i = 0; i < windows.Length; i++)
+        // Twice round: a window another one closed opens again at the first press.
+        for (int i = 0; i < 2 * windows.Length; i++)
         {
-            press[i]();
-            foreach (GameObject w in windows) Assert.Equal(w == windows[i], w.activeSelf);
+            press[i % windows.Length]();
+            foreach (GameObject w in windows) Assert.Equal(w == windows[i % windows.Length], w.activeSelf);
             Assert.False(_joystick.activeSelf);
         }
         press[windows.Length - 1]();
